@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Motor pool class
+/// </summary>
+public class MotorPool : Pool<Motor>
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 
+/// Teleport Pool
+/// 
+/// </summary>
+public class PlayerTeleportPool : Pool<PlayerITemTeleport>
+{
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 
+/// Point Pool
+/// 
+/// </summary>
+public class PointPool : Pool<Fish>
+{
+
+}
