@@ -1,7 +1,7 @@
 /*
  * Turns touch-pad drags into bounded camera moves on CameraSystem and the zoom slider into ZoomTo
  * calls. A touch is handled only while CameraDicingFrozen is set and the dice system is active and
- * not in the CannotDice state. Touch start and end also tell DiceController to begin or end
+ * able to dice (CanDicing). Touch start and end also tell DiceController to begin or end
  * watching around. A drag marks the camera as touched so that following pauses.
  */
 using UnityEngine;
@@ -36,7 +36,7 @@ public class CamControlTest : MonoBehaviour {
         {
             if (DiceController.Instance.SystemObj.activeSelf)
             {
-                if (DiceController.Instance.CurrentState == DiceController.ControllerState.CannotDice)
+                if (!DiceController.Instance.CanDicing)
                     return;
             }
             else

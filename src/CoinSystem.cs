@@ -1,5 +1,4 @@
 using UnityEngine;
-using App;
 using System;
 
 public class CoinSystem : MonoBehaviour
@@ -121,7 +120,7 @@ public class CoinSystem : MonoBehaviour
         }
         else
         {
-            SubDialogueSystem.Instance.ShowMessage(".ﺪﻣﺁ ﺩﻮﺟﻮﺑ ﯽﻠﻜﺸﻣ ﺪﯾﺮﺧ ﻡﺎﮕﻨﻫ ﺭﺩ" + Environment.NewLine + ".ﺪﯿﻨﻛ ﺵﻼﺗ ﻩﺭﺎﺑﻭﺩ", () =>
+            SubDialogueSystem.Instance.ShowMessage(".ﺪﻣﺁ ﺩﻮﺟﻮﺑ ﯽﻠﻜﺸﻣ ﺪﯾﺮﺧ ﻡﺎﮕﻨﻫ ﺭﺩ" + System.Environment.NewLine + ".ﺪﯿﻨﻛ ﺵﻼﺗ ﻩﺭﺎﺑﻭﺩ", () =>
             {
             });
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 
 public class CreditsWindow : MonoBehaviour {
 	public GameObject myGameObject;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DiceDB;
+using static DiceDB;
 public class DiceButtonScript : MonoBehaviour {
 
 	public RectTransform MyRecTransform;

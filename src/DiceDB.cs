@@ -42,7 +42,7 @@ public class DiceDB : ScriptableObject
         for (int i = 0; i < ItemChances.Length; i++)
         {
             itemsChance[i] = (ItemChances[i] / sum) * 100;
-            ChancesLog += " " + Dices[i].Name + " : " + itemsChance[i].ToString() + "%" + Environment.NewLine;
+            ChancesLog += " " + Dices[i].Name + " : " + itemsChance[i].ToString() + "%" + System.Environment.NewLine;
         }
     }
 

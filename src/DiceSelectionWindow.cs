@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DiceDB;
+using static DiceDB;
 
 public class DiceSelectionWindow : WindowBase {
 
@@ -21,7 +21,7 @@ public class DiceSelectionWindow : WindowBase {
         
         if(player.PlayerDices.Count == 0)
         {
-            CoreManager.Instance.DiceSelectionPage_OnSelectPage(DiceDB.DiceDB.Instance.Dices[0]);
+            CoreManager.Instance.DiceSelectionPage_OnSelectPage(DiceDB.Instance.Dices[0]);
             Deactive();
             return;
         }
@@ -46,7 +46,7 @@ public class DiceSelectionWindow : WindowBase {
             MyDices[0] = Instantiate(Prefab);
             MyDices[0].MyRecTransform.parent = ParentOfDices;
             MyDices[0].MyRecTransform.localScale = new Vector3(1, 1, 1);
-            MyDices[0].Active(0, DiceDB.DiceDB.Instance.Dices[0],this,player);
+            MyDices[0].Active(0, DiceDB.Instance.Dices[0],this,player);
             
             for (int i = 1; i < MyDices.Length; i++)
             {

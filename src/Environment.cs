@@ -201,7 +201,7 @@ public class Environment : MonoBehaviour {
 					
 					Floors [floor].Cells [j].Chest = CoreManager.Instance.MyChestPool.GetFreeItem ();
 					if (Floors [floor].Cells [j].Chest != null) {
-						Floors [floor].Cells [j].Chest.Initialize (ItemDB.ItemDB.Instance.GetItem (), Floors [floor].Cells[j].MyTransform.position + OffsetOfMakeChest);
+						Floors [floor].Cells [j].Chest.Initialize (ItemDB.Instance.GetItem (), Floors [floor].Cells[j].MyTransform.position + OffsetOfMakeChest);
 						Floors [floor].Cells [j].Chest.Activate ();
 					}
 

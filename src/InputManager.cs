@@ -50,7 +50,7 @@ public class InputManager : MonoBehaviour
 
     public static Camera[] InputCamerasArr;
 
-    public static void SetActiveUIGroups(UiGroups[] grpsArr)
+    public static void SetActiveUIGroups(params UiGroups[] grpsArr)
     {
         // Stores the caller's array itself, not a copy, so later edits to that array change the
         // active groups without raising the event.

@@ -10,7 +10,6 @@ using UnityEngine;
 using System.Collections;
 using Backtory.Core.Exceptions;
 using UnityEngine.UI;
-using UnityEngine.Experimental.Networking;
 
 public class Loader : MonoBehaviour
 {

@@ -152,14 +152,14 @@ public class MainManager : MonoBehaviour {
 	#region Levels
 
 	public void SelectLevelResult(int numberOfEnv){
-		if (CurrentGameMode != GameMode.Offline) {
+		if (CurrentGameMode == GameMode.Offline) {
 			if (numberOfEnv == -1) {
 				Scene.Load (Scenes.SelectCharacter, true);
 			}
 			else {
                 this.UserManager.FreeOfflineCount++;
 				SelectedEnv = numberOfEnv;
-				Scene.Load (Scenes.GamePlay, EnvironmentDB.EnvironmentDB.Instance.Envs [SelectedEnv].Type, false);
+				Scene.Load (Scenes.GamePlay, EnvironmentDB.Instance.Envs [SelectedEnv].Type, false);
 			}
 		} else {
             if(numberOfEnv == -1)
@@ -187,15 +187,15 @@ public class MainManager : MonoBehaviour {
 		Scene.Load (Scenes.MatchMakingRoom, true);
 	}
 	public void OnBackClickInMatchMaking(){
-		UserManager.AddCoin (EnvironmentDB.EnvironmentDB.Instance.Envs [SelectedEnv].EntryCoin);
+		UserManager.AddCoin (EnvironmentDB.Instance.Envs [SelectedEnv].EntryCoin);
 		Scene.Load (Scenes.SelectLevel, true);
 	}
 	public void OnBackToMainMenuFromMatchMaking(){
-		UserManager.AddCoin (EnvironmentDB.EnvironmentDB.Instance.Envs [SelectedEnv].EntryCoin);
+		UserManager.AddCoin (EnvironmentDB.Instance.Envs [SelectedEnv].EntryCoin);
 		Scene.Load (Scenes.MainMenu, false);
 	}
 	public void EndMatchMaking(){
-		Scene.Load(Scenes.GamePlay, EnvironmentDB.EnvironmentDB.Instance.Envs [SelectedEnv].Type, false);
+		Scene.Load(Scenes.GamePlay, EnvironmentDB.Instance.Envs [SelectedEnv].Type, false);
 	}
 
 	#endregion
@@ -216,7 +216,7 @@ public class MainManager : MonoBehaviour {
 	}
 
 	public void SelectCharacterResult(int numberOfCharacter){
-		if (CurrentGameMode == GameMode.Offline) {
+		if (CurrentGameMode != GameMode.Offline) {
 			if (numberOfCharacter == -1) {
 				Scene.Load (Scenes.MainMenu, true);
 			}

@@ -149,7 +149,7 @@ public class MainMenuBase : MonoBehaviour
     public void RfershMenu()
     {
         PriceText.text = Farsi.Fix("هزینه * تومان").Replace("*",MathHelper.GetStringWithComma(Price));
-        if (MainManager.Instance.CurrentConnection == ConnectionState.Conected)
+        if (MainManager.Instance.CurrentConnection == ConnectionState.Online)
         {
             OnlineMode.SetActive(true);
             OfflineMode.SetActive(false);
@@ -243,7 +243,7 @@ public class MainMenuBase : MonoBehaviour
 
     public void OnClickOn(int map)
     {
-        if (MainManager.Instance.CurrentConnection == ConnectionState.Conected  && MainManager.Instance.UserManager.HasConnection())
+        if (MainManager.Instance.CurrentConnection == ConnectionState.Online  && MainManager.Instance.UserManager.HasConnection())
         {
             MyAnimator.SetTrigger("Hide");
         }

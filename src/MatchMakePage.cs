@@ -11,8 +11,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Backtory.Core;
-using Backtory.Core.Public;
-using Backtory.Core.Restful.Exceptions;
 using UnityEngine.UI;
 
 public class MatchMakePage : MonoBehaviour
@@ -202,19 +200,19 @@ public class MatchMakePage : MonoBehaviour
 		case matchMakingError.NoInternet:
 			// Only the no-internet case offers a choice, retry or return to the main menu; the
 			// other messages retry match making when dismissed.
-			SubDialogueSystem.Instance.Ask(".ﺖﺴﯿﻧ ﺭﺍﺮﻗﺮﺑ ﺖﻧﺮﺘﻨﯾﺍ ﻁﺎﺒﺗﺭﺍ" + Environment.NewLine +  "؟ﻩﺭﺎﺑﻭﺩ ﺵﻼﺗ", () => {
+			SubDialogueSystem.Instance.Ask(".ﺖﺴﯿﻧ ﺭﺍﺮﻗﺮﺑ ﺖﻧﺮﺘﻨﯾﺍ ﻁﺎﺒﺗﺭﺍ" + System.Environment.NewLine +  "؟ﻩﺭﺎﺑﻭﺩ ﺵﻼﺗ", () => {
 				MainManager.Instance.GoToMatchMaking();
 			},()=> {
 				MainManager.Instance.OnBackToMainMenuFromMatchMaking();
 			});
 			break;
 		case matchMakingError.NotRespnse:
-			SubDialogueSystem.Instance.ShowMessage(".ﺪﺸﻧ ﺍﺮﻗﺮﺑ ﺭﻭﺮﺳ ﺎﺑ ﻁﺎﺒﺗﺭﺍ" + Environment.NewLine +  ".ﺪﯿﻨﻛ ﯽﻌﺳ ﻩﺭﺎﺑﻭﺩ ﻭ ﺪﯿﻨﻛ ﻚﭼ ﺍﺭ ﺩﻮﺧ ﺖﻧﺮﺘﻨﯾﺍ", () => {
+			SubDialogueSystem.Instance.ShowMessage(".ﺪﺸﻧ ﺍﺮﻗﺮﺑ ﺭﻭﺮﺳ ﺎﺑ ﻁﺎﺒﺗﺭﺍ" + System.Environment.NewLine +  ".ﺪﯿﻨﻛ ﯽﻌﺳ ﻩﺭﺎﺑﻭﺩ ﻭ ﺪﯿﻨﻛ ﻚﭼ ﺍﺭ ﺩﻮﺧ ﺖﻧﺮﺘﻨﯾﺍ", () => {
 				MainManager.Instance.GoToMatchMaking();
 			});
 			break;
 		case matchMakingError.NoUser:
-			SubDialogueSystem.Instance.ShowMessage(".ﺪﺸﻧ ﺍﺪﯿﭘ ىﺮﺑﺭﺎﻛ" + Environment.NewLine +  ".ﺪﯿﻨﻛ ﯽﻌﺳ ﻩﺭﺎﺑﻭﺩ ﻭ ﺪﯿﻨﻛ ﻚﭼ ﺍﺭ ﺩﻮﺧ ﺖﻧﺮﺘﻨﯾﺍ", () => {
+			SubDialogueSystem.Instance.ShowMessage(".ﺪﺸﻧ ﺍﺪﯿﭘ ىﺮﺑﺭﺎﻛ" + System.Environment.NewLine +  ".ﺪﯿﻨﻛ ﯽﻌﺳ ﻩﺭﺎﺑﻭﺩ ﻭ ﺪﯿﻨﻛ ﻚﭼ ﺍﺭ ﺩﻮﺧ ﺖﻧﺮﺘﻨﯾﺍ", () => {
 				MainManager.Instance.GoToMatchMaking();
 			});
 			break;

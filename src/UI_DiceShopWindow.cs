@@ -70,7 +70,7 @@ public class UI_DiceShopWindow : WindowBase
             }
             else
             {
-                SubDialogueSystem.Instance.Ask(".ﺪﯾﺭﺍﺪﻧ ﯽﻓﺎﻛ ﻪﻜﺳ" + Environment.NewLine + "؟ﺪﯿﺘﺴﻫ ﻪﻜﺳ ﺪﯾﺮﺧ ﻪﺑ ﻞﯾﺎﻣ", () => {
+                SubDialogueSystem.Instance.Ask(".ﺪﯾﺭﺍﺪﻧ ﯽﻓﺎﻛ ﻪﻜﺳ" + System.Environment.NewLine + "؟ﺪﯿﺘﺴﻫ ﻪﻜﺳ ﺪﯾﺮﺧ ﻪﺑ ﻞﯾﺎﻣ", () => {
                     CoreManager.Instance.ShowCoinStore();
                 }, () => { });
             }

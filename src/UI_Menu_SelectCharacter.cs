@@ -325,7 +325,7 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
     {
         if (!successful)
         {
-            SubDialogueSystem.Instance.ShowMessage(".ﺪﺷ ﻪﺟﺍﻮﻣ ﻞﻜﺸﻣ ﺎﺑ ﺎﻤﺷ ﺪﯾﺮﺧ" + Environment.NewLine + ".ﺪﯿﻨﻛ ﺵﻼﺗ ﺩﺪﺠﻣ ﺎﻔﻄﻟ", () => { });
+            SubDialogueSystem.Instance.ShowMessage(".ﺪﺷ ﻪﺟﺍﻮﻣ ﻞﻜﺸﻣ ﺎﺑ ﺎﻤﺷ ﺪﯾﺮﺧ" + System.Environment.NewLine + ".ﺪﯿﻨﻛ ﺵﻼﺗ ﺩﺪﺠﻣ ﺎﻔﻄﻟ", () => { });
         }
         else
         {
