@@ -64,7 +64,7 @@ public class Dog : Fish {
         if (lerping)
         {
             t += Time.deltaTime;
-            MyTransform.position = Vector3.Lerp(startpos, EndPos, t / (startpos.x - EndPos.x) * RatioSpeed);
+            MyTransform.position = Vector3.Lerp(startpos, EndPos, t / Mathf.Abs(startpos.x - EndPos.x) * RatioSpeed);
             if (Vector3.Distance(MyTransform.position, EndPos) < 0.1f)
             {
                 lerping = false;
@@ -74,7 +74,7 @@ public class Dog : Fish {
         else if (lerping2)
         {
             t2 += Time.deltaTime;
-            MyTransform.position = Vector3.Lerp(startpos2, EndPos2, t2 / (EndPos2.x - startpos2.x) * RatioSpeed);
+            MyTransform.position = Vector3.Lerp(startpos2, EndPos2, t2 / Mathf.Abs(EndPos2.x - startpos2.x) * RatioSpeed);
             if (Vector3.Distance(MyTransform.position, EndPos2) < 1f)
             {
                 lerping2 = false;

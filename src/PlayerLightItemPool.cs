@@ -1,0 +1,9 @@
+/// <summary>
+/// 
+/// Electricity Light Pool
+/// 
+/// </summary>
+public class PlayerLightItemPool : Pool<PlayerItemLight>
+{
+
+}

@@ -1,0 +1,7 @@
+/*
+ * The states a player's controller can be in.
+ */
+public enum PlayerState
+{
+	Idle
+}

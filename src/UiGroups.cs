@@ -1,0 +1,7 @@
+/*
+ * Groups of UiObjects that InputManager switches on together.
+ */
+public enum UiGroups
+{
+    General
+}

@@ -1,0 +1,145 @@
+// Stand-in for Unity's UnityEngine engine API (Camera, Physics, colliders, Rigidbody): an orthographic camera on
+// a 1280x720 screen, rays against box colliders, and a rigidbody that slides, slows and rests on a face.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float aspect = 1280f / 720f;
+        const float pixelWidth = 1280, pixelHeight = 720, nearClipPlane = 0.3f;
+
+        static readonly List<Camera> cameras = new List<Camera>();
+        public Camera() { cameras.Add(this); }
+        public static Camera main
+        {
+            get
+            {
+                cameras.RemoveAll(c => c.destroyed);
+                foreach (var c in cameras) if (c.enabled && c.gameObject.activeInHierarchy) return c;
+                return null;
+            }
+        }
+
+        public Ray ScreenPointToRay(Vector3 pos)
+        {
+            var t = transform;
+            float h = orthographicSize, w = h * aspect;
+            var local = new Vector3((pos.x / pixelWidth * 2 - 1) * w, (pos.y / pixelHeight * 2 - 1) * h, nearClipPlane);
+            return new Ray(t.position + t.rotation * local, t.forward);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var t = transform;
+            var l = Quaternion.Inverse(t.rotation) * (position - t.position);
+            float h = orthographicSize, w = h * aspect;
+            return new Vector3((l.x / w + 1) / 2 * pixelWidth, (l.y / h + 1) / 2 * pixelHeight, l.z);
+        }
+    }
+
+    public struct Ray
+    {
+        Vector3 o, d;
+        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
+        public Vector3 origin { get { return o; } set { o = value; } }
+        public Vector3 direction { get { return d; } set { d = value.normalized; } }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Collider collider { get; internal set; }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        internal virtual bool Hit(Vector3 o, Vector3 d, out float t) { t = 0; return false; }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero, size = Vector3.one;
+
+        // Slab test in the collider's own space; the ray parameter is the same in both spaces.
+        internal override bool Hit(Vector3 o, Vector3 d, out float t)
+        {
+            var tr = transform;
+            var lo = tr.InverseTransformPoint(o);
+            var ld = tr.InverseTransformPoint(o + d) - lo;
+            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+            t = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                float oi = i == 0 ? lo.x : i == 1 ? lo.y : lo.z, di = i == 0 ? ld.x : i == 1 ? ld.y : ld.z;
+                float ci = i == 0 ? center.x : i == 1 ? center.y : center.z, hi = (i == 0 ? size.x : i == 1 ? size.y : size.z) / 2;
+                if (Math.Abs(di) < 1e-9f)
+                {
+                    if (oi < ci - hi || oi > ci + hi) return false;
+                    continue;
+                }
+                float a = (ci - hi - oi) / di, b = (ci + hi - oi) / di;
+                if (a > b) { var s = a; a = b; b = s; }
+                enter = Math.Max(enter, a);
+                exit = Math.Min(exit, b);
+            }
+            if (enter > exit || enter < 0) return false;
+            t = enter;
+            return true;
+        }
+    }
+
+    public static class Physics
+    {
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+        {
+            var d = direction.normalized;
+            var hits = new List<RaycastHit>();
+            foreach (var c in Host.All<Collider>())
+                if (c.enabled && c.gameObject.activeInHierarchy && c.Hit(origin, d, out float t) && t <= maxDistance)
+                    hits.Add(new RaycastHit { point = origin + d * t, distance = t, collider = c });
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public float mass = 1f;
+
+        public void AddForce(Vector3 force) { velocity += force / mass; }
+        public void AddTorque(Vector3 torque)
+        {
+            angularVelocity += torque / mass;
+            if (angularVelocity.magnitude > 7f) angularVelocity = angularVelocity.normalized * 7f;
+        }
+        public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
+        bool Resting { get { return velocity == Vector3.zero && angularVelocity == Vector3.zero; } }
+
+        // One frame: move and turn, slow down, and once slow enough stop square on a face.
+        internal void Simulate(float dt)
+        {
+            if (Resting) return;
+            var t = transform;
+            t.position = t.position + velocity * dt;
+            float w = angularVelocity.magnitude;
+            if (w > 0) t.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * t.rotation;
+            velocity = velocity * 0.9f;
+            angularVelocity = angularVelocity * 0.9f;
+            if (velocity.magnitude < 0.03f)
+            {
+                var e = t.rotation.eulerAngles;
+                t.rotation = Quaternion.Euler(Snap(e.x), Snap(e.y), Snap(e.z));
+                velocity = Vector3.zero;
+                angularVelocity = Vector3.zero;
+            }
+        }
+        static float Snap(float a) { return Mathf.RoundToInt(a / 90f) * 90f; }
+    }
+}

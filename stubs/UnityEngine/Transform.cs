@@ -1,0 +1,96 @@
+// Stand-in for Unity's UnityEngine engine API (Transform, RectTransform): a parent/child tree with local
+// position, rotation and scale; world values composed through the parents.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component
+    {
+        internal Transform parent_;
+        internal readonly List<Transform> children = new List<Transform>();
+        Vector3 lp, ls = Vector3.one;
+        Quaternion lr = Quaternion.identity;
+
+        internal void SetLocal(Vector3 p, Quaternion r, Vector3 s) { lp = p; lr = r; ls = s; }
+        internal void Collect(List<GameObject> all)
+        {
+            all.Add(gameObject);
+            foreach (var c in children.ToArray()) c.Collect(all);
+        }
+
+        public Vector3 localPosition { get { return lp; } set { lp = value; } }
+        public Quaternion localRotation { get { return lr; } set { lr = value; } }
+        public Vector3 localScale { get { return ls; } set { ls = value; } }
+        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+
+        public Vector3 position
+        {
+            get { return parent_ == null ? lp : parent_.TransformPoint(lp); }
+            set { lp = parent_ == null ? value : parent_.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parent_ == null ? lr : parent_.rotation * lr; }
+            set { lr = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
+        }
+        public Vector3 lossyScale { get { return parent_ == null ? ls : Vector3.Scale(parent_.lossyScale, ls); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var v = lp + lr * Vector3.Scale(ls, p);
+            return parent_ == null ? v : parent_.TransformPoint(v);
+        }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var v = parent_ == null ? p : parent_.InverseTransformPoint(p);
+            v = Quaternion.Inverse(lr) * (v - lp);
+            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+        }
+        static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+
+        public Transform parent { get { return parent_; } set { SetParent(value, true); } }
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == parent_) return;
+            Vector3 wp = position, wsc = lossyScale;
+            Quaternion wr = rotation;
+            parent_?.children.Remove(this);
+            parent_ = p;
+            p?.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = wp;
+                rotation = wr;
+                var ps = p == null ? Vector3.one : p.lossyScale;
+                ls = new Vector3(Div(wsc.x, ps.x), Div(wsc.y, ps.y), Div(wsc.z, ps.z));
+            }
+            gameObject.Refresh();
+        }
+
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+
+        public void Rotate(Vector3 eulers) { lr = lr * Quaternion.Euler(eulers); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Translate(Vector3 translation) { position = position + rotation * translation; }
+        public void LookAt(Transform target) { LookAt(target.position); }
+        public void LookAt(Vector3 worldPosition)
+        {
+            var d = worldPosition - position;
+            if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d, Vector3.up);
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        public Vector2 anchoredPosition
+        {
+            get { var p = localPosition; return new Vector2(p.x, p.y); }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+        public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
+    }
+}
