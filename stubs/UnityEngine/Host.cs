@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        internal sealed class Timer { internal float at; internal Action run; internal bool dead; internal string name; internal MonoBehaviour owner; }
+        internal sealed class Timer { internal float at; internal Action run; internal bool dead; internal MonoBehaviour owner; }
 
         static List<Object> objects = new List<Object>();
         static readonly List<Timer> timers = new List<Timer>();
@@ -79,6 +79,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (var o in Live()) if (o is GameObject g && g.transform.parent == null) Object.DestroyImmediate(g);
             foreach (var o in objects) o.destroyed = true;
             objects = new List<Object>();
             timers.Clear();

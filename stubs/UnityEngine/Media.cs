@@ -211,12 +211,11 @@ namespace UnityEngine
         {
             if (e.ValueKind == JsonValueKind.Null) return null;
             if (typeof(Object).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String) return Placeholder(t, e.GetString());
-            object o = typeof(Object).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t) && !(t == typeof(Object))
-                ? Placeholder(t, "") : Activator.CreateInstance(t, true);
+            object o = typeof(Object).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t) ? Placeholder(t, "") : Activator.CreateInstance(t, true);
             if (e.ValueKind != JsonValueKind.Object) return o;
             for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                 foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized && !f.IsInitOnly && e.TryGetProperty(f.Name, out var v))
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && e.TryGetProperty(f.Name, out var v))
                         f.SetValue(o, v.Deserialize(f.FieldType, options));
             return o;
         }
@@ -247,6 +246,5 @@ namespace UnityEngine.Audio
     {
         readonly System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
     }
 }

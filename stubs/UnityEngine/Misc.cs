@@ -18,7 +18,7 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 20 }
+    public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, WP8Player = 20 }
 
     public static class Application
     {

@@ -45,7 +45,7 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj)
         {
             if (Dead(obj)) return;
-            if (obj is GameObject g) g.DestroyTree(true);
+            if (obj is GameObject g) g.DestroyTree();
             else if (obj is Component c && !(c is Transform)) c.gameObject.RemoveComponent(c);
             else if (!(obj is Component)) obj.destroyed = true;
         }
@@ -53,15 +53,13 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject g = target as GameObject ?? (target as Component)?.gameObject;
-            if (g == null) return;
-            g.transform.SetParent(null, true);
-            g.keep = true;
+            if (g != null) g.keep = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var o in Host.Live())
-                if (o is T t && (!(o is Component c) || c.gameObject.activeInHierarchy) && (!(o is GameObject g) || g.activeInHierarchy)) return t;
+            foreach (var t in Host.All<T>())
+                if (!(t is Component c) || c.gameObject.activeInHierarchy) return t;
             return null;
         }
     }
@@ -73,7 +71,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool withTransform)
         {
@@ -139,24 +136,23 @@ namespace UnityEngine
             foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            var a = GetComponentsInChildren<T>(includeInactive);
+            var a = GetComponentsInChildren<T>();
             return a.Length > 0 ? a[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        // Inactive children are skipped, as in Unity without includeInactive.
+        public T[] GetComponentsInChildren<T>()
         {
             var l = new List<T>();
-            Gather(l, includeInactive, true);
+            Gather(l, true);
             return l.ToArray();
         }
-        void Gather<T>(List<T> l, bool inactive, bool root)
+        void Gather<T>(List<T> l, bool root)
         {
-            if (!root && !inactive && !active) return;
+            if (!root && !active) return;
             foreach (var c in components) if (c is T t) l.Add(t);
-            foreach (var ch in transform.children) ch.gameObject.Gather(l, inactive, false);
+            foreach (var ch in transform.children) ch.gameObject.Gather(l, false);
         }
 
         internal void RemoveComponent(Component c)
@@ -166,14 +162,14 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        internal void DestroyTree(bool detach)
+        internal void DestroyTree()
         {
             var all = new List<GameObject>();
             transform.Collect(all);
             foreach (var g in all)
                 foreach (var c in g.components.ToArray())
                     if (c is MonoBehaviour m) m.Kill();
-            if (detach && transform.parent != null) transform.parent.children.Remove(transform);
+            transform.parent_?.children.Remove(transform);
             foreach (var g in all)
             {
                 g.destroyed = true;
@@ -188,13 +184,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -261,31 +253,12 @@ namespace UnityEngine
             routine.done = true;
             routines.Remove(routine);
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var r in routines.ToArray()) if (r.root == routine) StopCoroutine(r);
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (var r in routines) r.done = true;
-            routines.Clear();
-        }
 
         public void Invoke(string methodName, float time)
         {
             var t = Host.Later(time, () => Host.Call(this, methodName));
-            t.name = methodName;
             t.owner = this;
             invokes.Add(t);
-        }
-        public void CancelInvoke()
-        {
-            foreach (var t in invokes) t.dead = true;
-            invokes.Clear();
-        }
-        public void CancelInvoke(string methodName)
-        {
-            foreach (var t in invokes.ToArray()) if (t.name == methodName) { t.dead = true; invokes.Remove(t); }
         }
     }
 
@@ -296,9 +269,9 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
+        Coroutine waiter;
         object wait;
         float until;
         int frame;
@@ -306,7 +279,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            root = routine;
             stack.Push(routine);
         }
 
@@ -339,14 +311,17 @@ namespace UnityEngine
                 if (y is IEnumerator e) { stack.Push(e); continue; }
                 wait = y;
                 if (y is WaitForSeconds s) until = Time.time + s.seconds;
+                if (y is Coroutine c && !c.done) c.waiter = this;
                 return;
             }
         }
 
+        // A coroutine waiting for this one goes on in the same frame, as in Unity.
         void Finish()
         {
             done = true;
             owner.routines.Remove(this);
+            if (waiter != null && !waiter.done && waiter.wait == this) waiter.Advance();
         }
     }
 
@@ -363,7 +338,7 @@ namespace UnityEngine
 
         internal static GameObject Clone(GameObject original)
         {
-            var map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var copy = Make(original, map);
             foreach (var kv in map)
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
