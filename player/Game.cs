@@ -115,6 +115,11 @@ public static class Game
         foreach (var mi in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy))
         {
             var ps = mi.GetParameters();
+            // Buttons call public methods, the editor its context menus and OnValidate; no button sets a
+            // property or completes a purchase: those stay with the game and billing.
+            if (!mi.IsPublic && mi.GetCustomAttribute<ContextMenu>() == null && mi.Name != "OnValidate"
+                || mi.Name.StartsWith("set_") || Array.IndexOf(Paid, mi.Name) != -1)
+                continue;
             if (mi.Name == c.Groups[3].Value && Array.TrueForAll(ps, p => p.Position == 0 || p.HasDefaultValue)
                 && (method == null || (ps.Length > 0) == (arg != null)))
                 method = mi;
@@ -131,6 +136,8 @@ public static class Game
         object r = method.Invoke(target, args);
         return r == null ? "" : r.ToString();
     }
+
+    static readonly string[] Paid = { "DeactiveAdad", "AddCoin", "Purchase" };
 
     static object Parse(string s, Type t)
     {
