@@ -28,6 +28,7 @@ public static class SceneBuilders
         Host.RegisterScene("MatchMakingRoom", () => Build.Scene(MatchMakingRoom));
         Host.RegisterScene("GamePlay", () => Build.Scene(GamePlay));
         Host.RegisterScene("AdScene", () => Build.Scene(AdScene));
+        Host.RegisterScene("Sections", () => Build.Scene(SectionMenu.Build));
         foreach (var env in EnvironmentDB.Instance.Envs)
             Host.RegisterScene(env.SceneName, () => Build.Scene(Board));
         Host.RegisterScene("OnlineUI", () => Build.Scene(() => GameUI(false)));
