@@ -403,7 +403,12 @@ public class CoreManager : MonoBehaviour
 	public void ThrowDice(DiceDB.DiceInfo dice)
 	{
 		_throwingDice = dice;
-		if (IsLocal(_currentPlayer))
+		if (IsLocal(_currentPlayer) && dice.Selectable)
+		{
+			// a dice whose number the player chooses among its sides
+			_ui.DiceCustom.Activate(OnDiceNumber, dice.SidesNumber);
+		}
+		else if (IsLocal(_currentPlayer))
 		{
 			_waitingDiceResult = true;
 			ActiveDiceSystem();
@@ -459,6 +464,7 @@ public class CoreManager : MonoBehaviour
 	public void DeactiveDiceSystem()
 	{
 		DiceController.Instance.Deactive();
+		DiceController.Instance.WithExpireTime = false;
 	}
 
 	/// <summary>
