@@ -279,7 +279,7 @@ public static class SceneBuilders
         cameras.MinZoom = 3;
         cameras.MaxZoom = 8;
         cameras.transform.position = new Vector3(9, 5, 0);
-        back.CameraArea = new Rect(-5, -5, 30, 40);
+        back.CameraArea = new Rect(-12, -5, 44, 40);
         control.MyTouchPad = Part<TouchPad>(dice.DicePageUI);
         control.CamTransform = cameras.transform;
         control.ratio = 72;
@@ -368,11 +368,13 @@ public static class SceneBuilders
         {
             Root<UI_GamePlay_Offline_Username>();
             var over = Root<UI_GamePlay_OfflineGameOver>();
+            over.MyGameObject = Child(over, "Page");
+            Off(over.MyGameObject);
             over.Ranks = new GameObject[4];
             over.Names = new Text[4];
             for (int i = 0; i < 4; i++)
             {
-                over.Ranks[i] = Child(over, "Rank" + (i + 1));
+                over.Ranks[i] = Child(over.MyGameObject, "Rank" + (i + 1));
                 over.Names[i] = Part<Text>(over.Ranks[i].transform, "Name");
             }
         }

@@ -1,0 +1,62 @@
+// AI opponents (job 15): their turns online, their speech with emoji on the radar, their attack
+// items' target and the six they need in a trap or cage.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AITests : BoardTest
+{
+    [Fact]
+    public void AIPlayersTakeTheirTurnsAndSpeakWithEmojiOnTheRadar()
+    {
+        Online();
+        Throw(2);
+        Assert.True(Until(() => Ui.WaitingForPlayOthersObject.activeSelf));
+        Assert.Contains("Bot1", Ui.WaitingForPlayOthersObject.GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.True(Until(() => DiceUp));
+        Assert.False(Ui.WaitingForPlayOthersObject.activeSelf);
+        for (int i = 1; i < 4; i++)
+        {
+            Assert.InRange(P(i).LastDiceResultNumber, 1, 6);
+            Assert.Equal(1 + P(i).LastDiceResultNumber, P(i).CellNumber);
+        }
+
+        var thing = Ui.RadarWindow.PlayersThing[2];
+        var laugh = Core.EmojiSprites[(int)CharacterAudioState.Laugh];
+        for (int i = 0; i < 40 && !(thing.EmojiObj.activeSelf && thing.EmojiImage.sprite == laugh); i++)
+        {
+            P(2).PlayDialogue(CharacterAudioState.Laugh);
+            Host.Run(3);
+        }
+        Assert.True(thing.EmojiObj.activeSelf && thing.EmojiImage.sprite == laugh);
+    }
+
+    [Fact]
+    public void AnAIShootsTheOnlyPlayerItCanHit()
+    {
+        Online();
+        Place(0, 25);
+        Throw(1);
+        P(1).PlayerDices[0] = DiceDB.Instance.Dices[1];
+        Place(1, 10);
+        Chest(16, ItemType.Gun);
+        Assert.True(Until(() => P(0).CellNumber == 15));
+        Assert.Equal(1, P(0).FloorNumber);
+        Assert.True(Until(() => DiceUp));
+    }
+
+    [Fact]
+    public void AnAIInATrapOrCageLeavesOnlyWithASix()
+    {
+        Online();
+        P(1).PlayerDices[0] = DiceDB.Instance.Dices[4];
+        P(1).InTrap = true;
+        P(2).PlayerDices[0] = DiceDB.Instance.Dices[1];
+        P(2).GetImprisoned();
+        Throw(1);
+        Assert.True(Until(() => P(3).LastDiceResultNumber > 0 && DiceUp));
+        Assert.True(P(1).InTrap);
+        Assert.False(P(2).InCage);
+        Assert.Equal(new[] { 1, 1 }, new[] { P(1).CellNumber, P(2).CellNumber });
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+public class LevelSelectTests : GameTest
+{
+    [Fact]
+    public void BrowsesAndTakesTheOnlineEntryFee()
+    {
+        ToSelectLevel();
+        var sl = One<UI_Menu_SelectLevel>();
+        Assert.Equal(3, sl.MyLvelsButtons.Length);
+        Assert.Equal("250", sl.MyLvelsButtons[1].EntryCoinText.text);
+        Assert.True(sl.MyLvelsButtons[1].OnlineCoin.activeSelf);
+        sl.MyLvelsButtons[1].OnClick();
+        Run("wait 1");
+        Assert.Equal(Ui_Menu_SelectLevel_Button.state.big, sl.MyLvelsButtons[1].CurrentState);
+        Run("click UI_Menu_SelectLevel.OnSelectClick", "wait 1");
+        Assert.Equal("50", CoinSystem.Instance.CoinBoard.CoinText.text);
+        Assert.Equal(Scenes.MatchMakingRoom, Scene.CurrentScene);
+        Assert.Equal(1, MainManager.Instance.SelectedEnv);
+    }
+
+    [Fact]
+    public void TooFewCoinsOpenTheStoreAndBackGoesToCharacters()
+    {
+        ToSelectLevel();
+        One<UI_Menu_SelectLevel>().MyLvelsButtons[2].OnClick();
+        Run("wait 1", "click UI_Menu_SelectLevel.OnSelectClick", "wait 1");
+        Assert.True(CoinSystem.Instance.StoreGameObject.activeSelf);
+        Assert.Equal(300, User.MyUserData.Coin);
+        Assert.Equal(Scenes.SelectLevel, Scene.CurrentScene);
+        Run("click UI_Menu_SelectLevel.OnBackClick", "wait 1");
+        Assert.Equal(Scenes.SelectCharacter, Scene.CurrentScene);
+    }
+}
