@@ -25,6 +25,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Host.Reset();
+        Directory.Delete(Dir, true);
     }
 
     /// <summary>Runs the player's commands; returns what they print.</summary>
