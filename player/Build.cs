@@ -12,9 +12,9 @@ using Object = UnityEngine.Object;
 
 public static class Build
 {
-    static List<Component> made = new List<Component>();
-    static HashSet<Component> filled = new HashSet<Component>();
-    static List<GameObject> roots = new List<GameObject>();
+    static List<Component> made;
+    static HashSet<Component> filled;
+    static List<GameObject> roots;
     static readonly HashSet<GameObject> holders = new HashSet<GameObject>();
     public static GameObject Holder;
 
@@ -100,9 +100,7 @@ public static class Build
     /// </summary>
     public static T Prefab<T>() where T : Component
     {
-        var g = new GameObject(typeof(T).Name);
-        g.transform.SetParent(Holder.transform, false);
-        return Fill(Add<T>(g));
+        return Fill(Add<T>(Child(Holder, typeof(T).Name)));
     }
 
     /// <summary>
@@ -152,11 +150,7 @@ public static class Build
     public static void Caption(params Object[] objects)
     {
         foreach (var o in objects)
-        {
-            var g = new GameObject("Caption");
-            g.transform.SetParent(Go(o).transform, false);
-            Add<Text>(g).text = Go(o).name;
-        }
+            Add<Text>(Child(o, "Caption")).text = Go(o).name;
     }
 
     public static GameObject Go(Object o)
@@ -245,8 +239,7 @@ public static class Build
             return Add(go, t == typeof(Collider) ? typeof(BoxCollider) : t);
         if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
         {
-            var p = new GameObject(typeof(Component).IsAssignableFrom(t) ? t.Name : name);
-            p.transform.SetParent(Holder.transform, false);
+            var p = Child(Holder, typeof(Component).IsAssignableFrom(t) ? t.Name : name);
             if (t == typeof(GameObject))
                 return p;
             return typeof(Transform).IsAssignableFrom(t) ? p.transform : t.IsAbstract ? null : Fill(Add(p, t));

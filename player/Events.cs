@@ -4,7 +4,6 @@
  * on the component the clip's event would reach (DESIGN's animation-event table).
  */
 using System;
-using System.Reflection;
 using UnityEngine;
 
 public static class Events

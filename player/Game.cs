@@ -1,7 +1,7 @@
 /*
  * The player: starts the game at the Loader scene and takes commands on standard input, one a line
- * (DESIGN, "The player"). Start and Run are what tests call; they may also load scenes through the
- * registered builders (Host.LoadScene) and step frames themselves.
+ * (DESIGN, "The player"). Register (or Start) and Run are what tests call; they may also load scenes
+ * through the registered builders (Host.LoadScene) and step frames themselves.
  */
 using System;
 using System.Collections.Generic;
@@ -69,9 +69,9 @@ public static class Game
                 case "click":
                     return Click(rest);
                 case "type":
-                    var t = Regex.Match(rest, @"^(\w+)(?:\[(\d+)\])?\.(\w+) ?(.*)$");
-                    var owner = Find(t.Groups[1].Value, t.Groups[2].Value);
-                    ((InputField)owner.GetType().GetField(t.Groups[3].Value).GetValue(owner)).text = t.Groups[4].Value;
+                    var t = Regex.Match(rest, @"^(\w+)\.(\w+) ?(.*)$");
+                    var owner = Find(t.Groups[1].Value, "");
+                    ((InputField)owner.GetType().GetField(t.Groups[2].Value).GetValue(owner)).text = t.Groups[3].Value;
                     return "";
                 case "mouse":
                     string[] m = rest.Split(' ');

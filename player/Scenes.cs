@@ -333,7 +333,6 @@ public static class SceneBuilders
                 cells[j] = Part<Cell>(floor, "Cell " + (f * 10 + j + 1));
                 cells[j].Number = f * 10 + j + 1;
                 cells[j].IsEnd = cells[j].Number == 100;
-                cells[j].MyTransform = cells[j].transform;
                 cells[j].transform.localPosition = new Vector3(first + dir * j * width, 0, 0);
                 cells[j].Offset = new CellBase.OffsetClass { poses = Offsets() };
             }
@@ -341,12 +340,12 @@ public static class SceneBuilders
             down.localPosition = new Vector3(first - dir * width, 0, 0);
             var up = Child(floor, "UpPos").transform;
             up.localPosition = new Vector3(first + dir * 10 * width, 0, 0);
-            env.Floors[f] = new Environment.Floor { FloorName = floor.name, Cells = cells, DownPos = down, UpPos = up };
+            env.Floors[f] = new Environment.Floor { Cells = cells, DownPos = down, UpPos = up };
         }
         env.DefaultOffset = new CellBase.OffsetClass { poses = Offsets() };
         env.OffsetOfMakeChest = new Vector3(0, 0.5f, 0);
-        var number = Child(Holder.transform, "GraphicNumber");
-        Part<TextMesh>(number.transform);
+        var number = Child(Holder, "GraphicNumber");
+        Part<TextMesh>(number);
         env.GraphicNumberPrefab = number;
         env.NumbersPrefabFont = Prefab<SpriteRenderer>().gameObject;
         env.NumbersFont = new CellNumber.NumberClass { sprites = Sprites("Digit", 10) };

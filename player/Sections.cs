@@ -4,6 +4,7 @@
  * side under a camera, so that a drag snaps to a page and a tap selects one.
  */
 using UnityEngine;
+using static Build;
 
 public class SectionMenu : SectionScroller
 {
@@ -30,21 +31,21 @@ public class SectionMenu : SectionScroller
     /// </summary>
     public static void Build()
     {
-        global::Build.Root<InputManager>();
-        var menu = global::Build.Root<SectionMenu>();
+        Root<InputManager>();
+        var menu = Root<SectionMenu>();
         menu.SpaceDistance = 4;
         menu.MaxMoveToSelect = 0.2f;
         menu.MinMoveToScroll = 0.5f;
         menu.ScrollSpeed = 40;
         menu.transform.position = new Vector3(0, 0, 5);
-        global::Build.Add<BoxCollider>(menu.gameObject).size = new Vector3(20, 10, 1);
+        Add<BoxCollider>(menu.gameObject).size = new Vector3(20, 10, 1);
         menu.Sections = new SectionObj[3];
         for (int i = 0; i < 3; i++)
         {
-            menu.Sections[i] = global::Build.Add<SectionObj>(global::Build.Child(menu, "Section" + (i + 1)));
-            global::Build.Add<BoxCollider>(menu.Sections[i].gameObject).size = new Vector3(3, 3, 1);
+            menu.Sections[i] = Add<SectionObj>(Child(menu, "Section" + (i + 1)));
+            Add<BoxCollider>(menu.Sections[i].gameObject).size = new Vector3(3, 3, 1);
         }
-        InputManager.InputCamerasArr = new[] { global::Build.Add<Camera>(global::Build.Child(menu, "Camera")) };
+        InputManager.InputCamerasArr = new[] { Add<Camera>(Child(menu, "Camera")) };
         InputManager.InputCamerasArr[0].transform.position = Vector3.zero;
     }
 }

@@ -94,7 +94,6 @@ public class CoreManager : MonoBehaviour
 	bool _pleaseWaitShown;
 	int _readyCount;
 	bool _roundsBegun;
-	bool _radarActive;
 
 	int _currentIndex = -1;
 	PlayerControllerBase _currentPlayer;
@@ -295,7 +294,6 @@ public class CoreManager : MonoBehaviour
 		_roundsBegun = true;
 		_ui.HidePleaseWaitUsers();
 		_ui.RadarWindow.Active();
-		_radarActive = true;
 		RefreshRadar();
 		StartCoroutine(WaitForNextRound(0.5f));
 	}
@@ -745,7 +743,7 @@ public class CoreManager : MonoBehaviour
 
 	public void RefreshRadar()
 	{
-		if (_radarActive)
+		if (_roundsBegun)
 			_ui.RefreshRadarPlayerList();
 	}
 
@@ -809,13 +807,13 @@ public class CoreManager : MonoBehaviour
 
 	public void OnMenuActive()
 	{
-		if (_radarActive)
+		if (_roundsBegun)
 			_ui.RadarWindow.Hide();
 	}
 
 	public void OnMenuDeactive()
 	{
-		if (_radarActive)
+		if (_roundsBegun)
 			_ui.RadarWindow.Show();
 	}
 

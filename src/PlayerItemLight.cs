@@ -15,7 +15,6 @@ public class PlayerItemLight : Fish
 	private Transform _target;
 	private Vector3 _startPos;
 	private float _time;
-	private bool _moving;
 	private Action _arrived;
 
 	public void Activate(PlayerControllerBase from, PlayerControllerBase to, Action arrived)
@@ -25,15 +24,11 @@ public class PlayerItemLight : Fish
 		_startPos = from.MyPlayerSettings.MyTransform.position;
 		MyTransform.position = _startPos;
 		_time = 0;
-		_moving = true;
 		base.Activate();
 	}
 
 	void Update()
 	{
-		if (!_moving)
-			return;
-
 		_time += Time.deltaTime;
 		// The target is followed each frame, so a moving target is still reached.
 		float t = _time * Speed / Vector3.Distance(_startPos, _target.position);
@@ -41,7 +36,6 @@ public class PlayerItemLight : Fish
 
 		if (t >= 1)
 		{
-			_moving = false;
 			if (_arrived != null)
 				_arrived();
 			Deactivate();

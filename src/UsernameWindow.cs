@@ -10,12 +10,6 @@ public class UsernameWindow : WindowBase
 {
     public InputField UserNameInputField;
 
-    public override void Activate()
-    {
-        UserNameInputField.text = string.Empty;
-        base.Activate();
-    }
-
     public void OnAcceptClick()
     {
         if (string.IsNullOrEmpty(UserNameInputField.text))
