@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        internal sealed class Timer { internal float at; internal Action run; internal bool dead; internal MonoBehaviour owner; }
+        internal sealed class Timer { internal float at; internal MonoBehaviour owner; internal string method; }
 
         static List<Object> objects = new List<Object>();
         static readonly List<Timer> timers = new List<Timer>();
@@ -20,7 +20,6 @@ namespace UnityEngine
         internal static int frame;
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
-        internal static Vector3 mouse;
 
         public static bool QuitRequested;
 
@@ -32,20 +31,18 @@ namespace UnityEngine
         {
             before = now;
             now = new HashSet<KeyCode>(held);
-            Input.mousePosition = mouse;
             var loads = pending.ToArray();
             pending.Clear();
             foreach (var p in loads)
             {
                 if (p.Value == LoadSceneMode.Single)
-                    foreach (var o in Live())
-                        if (o is GameObject g && g.transform.parent == null && !g.keep) Object.DestroyImmediate(g);
+                    foreach (var g in All<GameObject>())
+                        if (g.transform.parent == null && !g.keep) Object.DestroyImmediate(g);
                 if (scenes.TryGetValue(p.Key, out var build)) build();
                 else Debug.LogError("Scene '" + p.Key + "' couldn't be loaded because it has not been added to the build settings");
             }
-            Compact();
-            var behaviours = new List<MonoBehaviour>();
-            foreach (var o in objects) if (o is MonoBehaviour m) behaviours.Add(m);
+            objects = All<Object>();
+            var behaviours = All<MonoBehaviour>();
             foreach (var m in behaviours)
                 if (!m.started && m.live && !m.destroyed)
                 {
@@ -58,17 +55,14 @@ namespace UnityEngine
                 foreach (var c in m.routines.ToArray())
                     if (c.Ready()) c.Advance();
             foreach (var t in timers.ToArray())
-                if (!t.dead && Time.time >= t.at - 0.0001f)
+                if (timers.Contains(t) && Time.time >= t.at - 0.0001f)
                 {
-                    t.dead = true;
                     timers.Remove(t);
-                    t.owner?.invokes.Remove(t);
-                    Guard(t.run);
+                    Call(t.owner, t.method);
                 }
             foreach (var m in behaviours) if (m.started && m.live && !m.destroyed) Call(m, "LateUpdate");
-            foreach (var o in objects.ToArray()) if (o is Rigidbody b && !b.destroyed && b.gameObject.activeInHierarchy) b.Simulate(Time.deltaTime);
+            foreach (var b in All<Rigidbody>()) if (b.gameObject.activeInHierarchy) b.Simulate(Time.deltaTime);
             frame++;
-            Time.time = frame * 0.02f;
         }
 
         public static void Run(float seconds)
@@ -79,16 +73,14 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var o in Live()) if (o is GameObject g && g.transform.parent == null) Object.DestroyImmediate(g);
+            foreach (var g in All<GameObject>()) if (g.transform.parent == null) Object.DestroyImmediate(g);
             foreach (var o in objects) o.destroyed = true;
             objects = new List<Object>();
             timers.Clear();
             pending.Clear();
             held.Clear(); now.Clear(); before.Clear();
-            mouse = Vector3.zero;
             Input.mousePosition = Vector3.zero;
             frame = 0;
-            Time.time = 0;
             QuitRequested = false;
             PlayerPrefs.cache = null;
         }
@@ -96,7 +88,7 @@ namespace UnityEngine
         public static void SetMouse(bool held, Vector3 position)
         {
             SetKey(KeyCode.Mouse0, held);
-            mouse = position;
+            Input.mousePosition = position;
         }
 
         public static void SetKey(KeyCode key, bool held)
@@ -112,26 +104,12 @@ namespace UnityEngine
         }
 
         internal static void Register(Object o) { objects.Add(o); }
-        internal static List<Object> Live()
-        {
-            var l = new List<Object>(objects.Count);
-            foreach (var o in objects) if (!o.destroyed) l.Add(o);
-            return l;
-        }
-        static void Compact() { objects = Live(); }
 
-        internal static Timer Later(float seconds, Action run)
+        internal static void Later(MonoBehaviour owner, string method, float seconds)
         {
-            var t = new Timer { at = Time.time + seconds, run = run };
-            timers.Add(t);
-            return t;
+            timers.Add(new Timer { at = Time.time + seconds, owner = owner, method = method });
         }
-
-        static void Guard(Action a)
-        {
-            try { a(); }
-            catch (Exception e) { Debug.LogError(e.ToString()); }
-        }
+        internal static void Cancel(MonoBehaviour owner) { timers.RemoveAll(t => ReferenceEquals(t.owner, owner)); }
 
         // Calls a parameterless method found by name (private ones and those of base classes too).
         internal static object Call(object target, string name)
@@ -151,7 +129,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get; internal set; }
+        public static float time { get { return Host.frame * 0.02f; } }
         public static float deltaTime { get { return 0.02f; } }
     }
 }

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public partial class Animator : Behaviour
+    public class Animator : Behaviour
     {
         public static Action<Animator, string, object> Hook;
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
@@ -24,7 +24,6 @@ namespace UnityEngine
         }
         public void SetBool(string name, bool value) { Set(name, value); }
         public void SetInteger(string name, int value) { Set(name, value); }
-        public void SetFloat(string name, float value) { Set(name, value); }
         public void SetTrigger(string name) { Set(name, null); }
         public bool GetBool(string name) { return values.TryGetValue(name, out var v) && v is bool b && b; }
     }
@@ -55,26 +54,17 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+            return new Sprite { name = texture == null ? "" : texture.name };
         }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         byte[] data;
-        internal Texture2D() : this(2, 2) { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public int width { get; private set; }
+        public int height { get; private set; }
 
         // Reads the size from the PNG header (IHDR); anything else is not an image.
         public bool LoadImage(byte[] bytes)
@@ -224,6 +214,7 @@ namespace UnityEngine
         static GameObject holder;
         static Object Placeholder(Type t, string name)
         {
+            if (t.IsAbstract) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 if (holder == null) { holder = new GameObject("Resources") { keep = true }; holder.SetActive(false); }
@@ -231,11 +222,11 @@ namespace UnityEngine
                 g.transform.SetParent(holder.transform, false);
                 if (t == typeof(GameObject)) return g;
                 if (typeof(Transform).IsAssignableFrom(t)) return g.transform;
-                return t.IsAbstract ? null : g.AddComponent(t);
+                return g.AddComponent(t);
             }
-            var o = (Object)Activator.CreateInstance(t.IsAbstract ? typeof(Object) : t, true);
+            var o = (Object)Activator.CreateInstance(t, true);
             o.name = name;
-            return t.IsInstanceOfType(o) ? o : null;
+            return o;
         }
     }
 }
@@ -244,7 +235,7 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        readonly System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
+        readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void Quit() { Console.Out.WriteLine("Quit"); Host.QuitRequested = true; }
     }
 
-    // Kept in memory and written through to persistent-data/PlayerPrefs.json on each change.
+    // Kept in memory and written through to PlayerPrefs.json in the persistent folder on each change.
     public static class PlayerPrefs
     {
         internal static Dictionary<string, JsonElement> cache;
@@ -57,9 +57,8 @@ namespace UnityEngine
         static void Put(string key, object value)
         {
             Prefs[key] = JsonSerializer.SerializeToElement(value);
-            Save();
+            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(cache));
         }
-        static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(cache)); }
 
         public static void SetInt(string key, int value) { Put(key, value); }
         public static void SetFloat(string key, float value) { Put(key, value); }
@@ -76,7 +75,6 @@ namespace UnityEngine
         {
             return Prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
     }
 
     public enum KeyCode
@@ -89,7 +87,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -103,8 +100,8 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return !Host.now.Contains(key) && Host.before.Contains(key); }
     }
 
-    // The Android bridge: there is no Java here; every call prints itself and answers a default.
-    public class AndroidJavaObject : IDisposable
+    // The Android bridge: there is no Java here; every call prints itself and answers an empty object or a default.
+    public class AndroidJavaObject
     {
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; Console.Out.WriteLine("AndroidJavaObject: new " + className + Args(args)); }
@@ -120,7 +117,6 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { return Default<T>(className + "." + methodName + Args(args)); }
         public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(className + "." + methodName + Args(args)); }
         public T GetStatic<T>(string fieldName) { return Default<T>(className + "." + fieldName); }
-        public void Dispose() { }
         public override string ToString() { return className; }
     }
 
@@ -140,16 +136,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
+    public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

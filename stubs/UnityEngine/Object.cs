@@ -29,16 +29,10 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static Object Instantiate(Object original)
+        public static T Instantiate<T>(T original) where T : Object
         {
-            if (original is GameObject g) return Cloner.Clone(g);
-            if (original is Component c) return Cloner.Clone(c.gameObject).GetComponentAt(c.gameObject.components.IndexOf(c));
-            var copy = (Object)original.MemberwiseClone();
-            copy.destroyed = false;
-            copy.name = original.name + "(Clone)";
-            Host.Register(copy);
-            return copy;
+            if (original is Component c) return (T)(Object)Cloner.Clone(c.gameObject).components[c.gameObject.components.IndexOf(c)];
+            return (T)(Object)Cloner.Clone((GameObject)(Object)original);
         }
 
         public static void Destroy(Object obj) { DestroyImmediate(obj); }
@@ -68,8 +62,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true, keep;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool withTransform)
@@ -79,7 +71,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
@@ -89,7 +80,6 @@ namespace UnityEngine
                 return !destroyed;
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -109,21 +99,17 @@ namespace UnityEngine
                     if (c is MonoBehaviour m) m.Refresh();
         }
 
-        internal Component GetComponentAt(int i) { return components[i]; }
-
-        internal T Attach<T>(T c) where T : Component
+        internal void Attach(Component c)
         {
             c.go = this;
             components.Add(c);
-            return c;
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1 })
-                    if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
+                if (GetComponent(r.m_Type0) == null && !r.m_Type0.IsAbstract) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is MonoBehaviour m) m.Refresh();
@@ -191,20 +177,18 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool _enabled = true;
+        internal bool _enabled = true;
         public bool enabled
         {
             get { return _enabled; }
             set { if (_enabled == value) return; _enabled = value; if (this is MonoBehaviour m) m.Refresh(); }
         }
-        internal void enabledRaw(bool v) { _enabled = v; }
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, live, started;
         internal readonly List<Coroutine> routines = new List<Coroutine>();
-        internal readonly List<Host.Timer> invokes = new List<Host.Timer>();
 
         internal void Refresh()
         {
@@ -235,8 +219,7 @@ namespace UnityEngine
         {
             foreach (var r in routines) r.done = true;
             routines.Clear();
-            foreach (var t in invokes) t.dead = true;
-            invokes.Clear();
+            Host.Cancel(this);
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -254,19 +237,12 @@ namespace UnityEngine
             routines.Remove(routine);
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            var t = Host.Later(time, () => Host.Call(this, methodName));
-            t.owner = this;
-            invokes.Add(t);
-        }
+        public void Invoke(string methodName, float time) { Host.Later(this, methodName, time); }
     }
 
     public class ScriptableObject : Object { }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -325,7 +301,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -334,7 +310,7 @@ namespace UnityEngine
     // Instantiate: copies a GameObject hierarchy, fields by reflection, references inside it re-pointed.
     static class Cloner
     {
-        static readonly HashSet<Type> own = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform) };
+        static readonly HashSet<Type> own = new HashSet<Type> { typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
         internal static GameObject Clone(GameObject original)
         {
@@ -351,14 +327,14 @@ namespace UnityEngine
 
         static GameObject Make(GameObject o, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(o.name, false) { tag = o.tag, layer = o.layer, active = o.active };
+            var g = new GameObject(o.name, false) { active = o.active };
             map[o] = g;
             foreach (var c in o.components)
             {
                 var n = (Component)Activator.CreateInstance(c.GetType(), true);
                 g.Attach(n);
                 map[c] = n;
-                if (c is Behaviour b) ((Behaviour)n).enabledRaw(b.enabled);
+                if (c is Behaviour b) ((Behaviour)n)._enabled = b._enabled;
                 if (c is RectTransform r) ((RectTransform)n).sizeDelta = r.sizeDelta;
                 if (c is Transform t) ((Transform)n).SetLocal(t.localPosition, t.localRotation, t.localScale);
             }

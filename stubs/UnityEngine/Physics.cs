@@ -7,19 +7,15 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect = 1280f / 720f;
         const float pixelWidth = 1280, pixelHeight = 720, nearClipPlane = 0.3f;
 
-        static readonly List<Camera> cameras = new List<Camera>();
-        public Camera() { cameras.Add(this); }
         public static Camera main
         {
             get
             {
-                cameras.RemoveAll(c => c.destroyed);
-                foreach (var c in cameras) if (c.enabled && c.gameObject.activeInHierarchy) return c;
+                foreach (var c in Host.All<Camera>()) if (c.enabled && c.gameObject.activeInHierarchy) return c;
                 return null;
             }
         }
@@ -43,10 +39,9 @@ namespace UnityEngine
 
     public struct Ray
     {
-        Vector3 o, d;
-        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-        public Vector3 origin { get { return o; } set { o = value; } }
-        public Vector3 direction { get { return d; } set { d = value.normalized; } }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 origin { get; }
+        public Vector3 direction { get; }
     }
 
     public struct RaycastHit
@@ -76,8 +71,7 @@ namespace UnityEngine
             t = 0;
             for (int i = 0; i < 3; i++)
             {
-                float oi = i == 0 ? lo.x : i == 1 ? lo.y : lo.z, di = i == 0 ? ld.x : i == 1 ? ld.y : ld.z;
-                float ci = i == 0 ? center.x : i == 1 ? center.y : center.z, hi = (i == 0 ? size.x : i == 1 ? size.y : size.z) / 2;
+                float oi = Axis(lo, i), di = Axis(ld, i), ci = Axis(center, i), hi = Axis(size, i) / 2;
                 if (Math.Abs(di) < 1e-9f)
                 {
                     if (oi < ci - hi || oi > ci + hi) return false;
@@ -92,6 +86,7 @@ namespace UnityEngine
             t = enter;
             return true;
         }
+        static float Axis(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
     }
 
     public static class Physics
@@ -111,15 +106,13 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f;
 
-        public void AddForce(Vector3 force) { velocity += force / mass; }
-        public void AddTorque(Vector3 torque)
+        public void AddForce(Vector3 force) { velocity += force; }
+        public void AddTorque(float x, float y, float z)
         {
-            angularVelocity += torque / mass;
+            angularVelocity += new Vector3(x, y, z);
             if (angularVelocity.magnitude > 7f) angularVelocity = angularVelocity.normalized * 7f;
         }
-        public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
         bool Resting { get { return velocity == Vector3.zero && angularVelocity == Vector3.zero; } }
 
         // One frame: move and turn, slow down, and once slow enough stop square on a face.

@@ -15,13 +15,13 @@ namespace UnityEngine
         internal void Collect(List<GameObject> all)
         {
             all.Add(gameObject);
-            foreach (var c in children.ToArray()) c.Collect(all);
+            foreach (var c in children) c.Collect(all);
         }
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return lr.eulerAngles; } }
 
         public Vector3 position
         {
@@ -45,9 +45,9 @@ namespace UnityEngine
         {
             var v = parent_ == null ? p : parent_.InverseTransformPoint(p);
             v = Quaternion.Inverse(lr) * (v - lp);
-            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+            return Div(v, ls);
         }
-        static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+        static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
 
         public Transform parent { get { return parent_; } set { SetParent(value, true); } }
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -63,19 +63,13 @@ namespace UnityEngine
             {
                 position = wp;
                 rotation = wr;
-                var ps = p == null ? Vector3.one : p.lossyScale;
-                ls = new Vector3(Div(wsc.x, ps.x), Div(wsc.y, ps.y), Div(wsc.z, ps.z));
+                ls = Div(wsc, p == null ? Vector3.one : p.lossyScale);
             }
             gameObject.Refresh();
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
-        public void Rotate(Vector3 eulers) { lr = lr * Quaternion.Euler(eulers); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Rotate(float x, float y, float z) { lr = lr * Quaternion.Euler(x, y, z); }
         public void Translate(Vector3 translation) { position = position + rotation * translation; }
-        public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 worldPosition)
         {
             var d = worldPosition - position;

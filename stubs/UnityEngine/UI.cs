@@ -1,11 +1,8 @@
 // Stand-in for Unity's UnityEngine.UI and UnityEngine.EventSystems API (Text, Image, Button, InputField,
 // Slider, ScrollRect, Mask, Canvas, pointer event data and drag handlers): components that keep their values.
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour { }
-
     public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
@@ -14,62 +11,54 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
     }
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public class Selectable : UIBehaviour { }
+    public class Button : MonoBehaviour { }
 
-    public class Button : Selectable { }
-
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
         public string text = "";
     }
 
-    public class Slider : Selectable
+    public class Slider : MonoBehaviour
     {
         public float minValue, maxValue = 1f;
         float v;
         public float value { get { return v; } set { v = Mathf.Clamp(value, minValue, maxValue); } }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
         public Vector2 velocity;
         public void StopMovement() { velocity = Vector2.zero; }
     }
 
-    public class Mask : UIBehaviour { }
+    public class Mask : MonoBehaviour { }
 }
 
 namespace UnityEngine
 {
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
+    public class Canvas : Behaviour { }
 }
