@@ -1,7 +1,7 @@
 /*
  * The user: the data kept on this device (PlayerData, so the game works offline) and its copy on
  * the game's server, a guest account found by the server id kept in PlayerData. The server's
- * answers come on the next frame, as over the network. Data changed on this device and not yet
+ * answers come on the next frame, as over the network; HasConnection is a check answered at once. Data changed on this device and not yet
  * saved to the server (offline play, a failed save) goes up at the next login; otherwise login
  * takes the server's copy. The offline purchase stays on this device only.
  */
