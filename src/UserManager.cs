@@ -183,13 +183,19 @@ public class UserManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The server's other users, each with name, level and lastCharacterUsed.
+    /// The server's other users, each with name, level and lastCharacterUsed; fewer than three not
+    /// met last time (as MatchMakePage.canUseThisUser tests them) are not enough.
     /// </summary>
     public void MatchMake(Action<IList<BacktoryObject>> result, Action<string> error)
     {
         Call(() => BacktoryClient.FindOtherUsers(UserId), (users) =>
         {
-            if (users.Count < 3)
+            string[] lastUsersId = MainManager.Instance.LastOnlinePlayerUserId.Split(',');
+            int notMet = 0;
+            foreach (BacktoryObject user in users)
+                if (Array.TrueForAll(lastUsersId, (id) => id.IndexOf(user.ObjectId) == -1))
+                    notMet++;
+            if (notMet < 3)
                 error("Not find enough user");
             else
                 result(users);

@@ -53,16 +53,19 @@ public class MatchMakingTests : GameTest
     }
 
     [Fact]
-    public void FewerThanThreeOtherUsersAreNotEnough()
+    public void FewerThanThreeUsersNotMetLastTimeAreNotEnough()
     {
-        File.WriteAllText(Path.Combine(Dir, "backtory-server.json"), "{\"lowestVersion\": \"1.0\", \"users\": [{\"id\": \"a\", \"name\": \"Ali\"}, {\"id\": \"b\", \"name\": \"Sara\"}]}");
+        var users = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "users.json"))).AsArray();
+        File.WriteAllText(Path.Combine(Dir, "backtory-server.json"), "{\"lowestVersion\": \"1.0\", \"users\": [" + string.Join(",", users.Take(4).Select(u => u.ToJsonString())) + "]}");
         ToMatchMaking();
         Run("wait 0.5");
+        Assert.Equal(3, Opponents.Length);
+        MainManager.Instance.GoToMatchMaking();
+        Run("wait 1");
         Assert.StartsWith(".ﺪﺸﻧ ﺍﺪﯿﭘ ىﺮﺑﺭﺎﻛ", Message);
         Assert.False(One<MatchMakePage>().PleaseWaitObject.activeSelf);
-        Run("click SubDialogueSystem.OnClickOk", "wait 0.5");
+        Run("click SubDialogueSystem.OnClickOk", "wait 1");
         Assert.StartsWith(".ﺪﺸﻧ ﺍﺪﯿﭘ ىﺮﺑﺭﺎﻛ", Message);
-        Assert.Empty(MainManager.Instance.OnlinePlayers);
     }
 
     [Fact]
