@@ -4,6 +4,7 @@
  * on the component the clip's event would reach (DESIGN's animation-event table).
  */
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Events
@@ -11,8 +12,9 @@ public static class Events
     public const float Delay = 0.25f;
 
     /// <summary>
-    /// Owner type, its animator field, parameter, value (null: any), whom the event reaches (null: the
-    /// owner; a type: that component beside it; a name: the owner's field), method.
+    /// Owner type (on the animator's object or above it), its animator field, parameter, value (null: any),
+    /// whom the event reaches (null: the owner; a type: that component beside the animator; a name: the
+    /// owner's field), method.
     /// </summary>
     static readonly (Type owner, string field, string param, object value, object target, string method)[] table = {
         (typeof(BlackScreen), "MyAnimator", "Show", true, null, "EndShow"),
@@ -27,7 +29,14 @@ public static class Events
         (typeof(CoinSystem), "StoreAnimator", "Hide", true, null, "OnEndAnimationHide"),
         (typeof(PlayerSettings), "CharcterAniamtor", "Drink", null, "MyGhoti", "EndDrinkAnimation"),
         (typeof(PlayerItemPlungerDetonator), "PlungerDetonatorAnimator", "Put", null, null, "EndPutAnimation"),
+        (typeof(PlayerSettings), "IceAnimator", "Hide", null, typeof(DeactiveMe), "Deactive"),
+        (typeof(PlayerSettings), "CageAnimator", "Hide", null, typeof(DeactiveMe), "Deactive"),
     };
+
+    /// <summary>
+    /// When each scheduled end event runs: a clip plays once, so one still pending is not scheduled again.
+    /// </summary>
+    static readonly Dictionary<(MonoBehaviour, string), float> pending = new Dictionary<(MonoBehaviour, string), float>();
 
     public static void Hook(Animator animator, string param, object value)
     {
@@ -35,7 +44,9 @@ public static class Events
         {
             if (row.param != param || (row.value != null && !row.value.Equals(value)))
                 continue;
-            var owner = Build.Get(animator.gameObject, row.owner);
+            Component owner = null;
+            for (var up = animator.transform; up != null && owner == null; up = up.parent)
+                owner = Build.Get(up.gameObject, row.owner);
             if (owner == null || !ReferenceEquals(row.owner.GetField(row.field).GetValue(owner), animator))
                 continue;
             object target = owner;
@@ -43,8 +54,12 @@ public static class Events
                 target = Build.Get(animator.gameObject, t);
             else if (row.target is string f)
                 target = row.owner.GetField(f).GetValue(owner);
-            if (target is MonoBehaviour m && m != null)
+            if (target is MonoBehaviour m && m != null
+                && !(pending.TryGetValue((m, row.method), out float at) && at > Time.time))
+            {
+                pending[(m, row.method)] = Time.time + Delay;
                 m.Invoke(row.method, Delay);
+            }
         }
     }
 }

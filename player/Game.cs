@@ -71,7 +71,11 @@ public static class Game
                 case "type":
                     var t = Regex.Match(rest, @"^(\w+)\.(\w+) ?(.*)$");
                     var owner = Find(t.Groups[1].Value, "");
-                    ((InputField)owner.GetType().GetField(t.Groups[2].Value).GetValue(owner)).text = t.Groups[3].Value;
+                    var field = owner.GetType().GetField(t.Groups[2].Value).GetValue(owner);
+                    if (field is Slider slider)
+                        slider.value = float.Parse(t.Groups[3].Value, inv);
+                    else
+                        ((InputField)field).text = t.Groups[3].Value;
                     return "";
                 case "mouse":
                     string[] m = rest.Split(' ');
@@ -116,9 +120,11 @@ public static class Game
         {
             var ps = mi.GetParameters();
             // Buttons call public methods, the editor its context menus and OnValidate; no button sets a
-            // property or completes a purchase: those stay with the game and billing.
+            // property, completes a purchase or calls MainManager or UserManager (what runs after the
+            // purchase, free-game and fee checks): those stay with the game and billing.
             if (!mi.IsPublic && mi.GetCustomAttribute<ContextMenu>() == null && mi.Name != "OnValidate"
-                || mi.Name.StartsWith("set_") || Array.IndexOf(Paid, mi.Name) != -1)
+                || mi.Name.StartsWith("set_") || Array.IndexOf(Paid, mi.Name) != -1
+                || (mi.DeclaringType == typeof(MainManager) || mi.DeclaringType == typeof(UserManager)) && !mi.Name.StartsWith("get_"))
                 continue;
             if (mi.Name == c.Groups[3].Value && Array.TrueForAll(ps, p => p.Position == 0 || p.HasDefaultValue)
                 && (method == null || (ps.Length > 0) == (arg != null)))

@@ -308,6 +308,10 @@ public static class SceneBuilders
             if (p.BadkonakObject.GetComponent<MeshRenderer>() != null)
                 continue;
             Add<MeshRenderer>(p.BadkonakObject);
+            p.IceAnimator = Add<Animator>(p.Ice);
+            p.CageAnimator = Add<Animator>(p.Cage);
+            Add<DeactiveMe>(p.Ice).MyGameObject = p.Ice;
+            Add<DeactiveMe>(p.Cage).MyGameObject = p.Cage;
             Caption(p.Ice, p.Cage, p.Trap, p.BadkonakObject, p.Ghoti, p.Tofang, p.ElecticityParticle, p.GunMuzzle, p.MyPlungerDetonator.PlungerDetonatorGameObject);
             Off(p.Ice, p.Cage, p.Trap, p.ElecticityParticle, p.GunMuzzle, p.MyPlungerDetonator.PlungerDetonatorGameObject);
         }

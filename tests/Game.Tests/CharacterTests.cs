@@ -50,6 +50,7 @@ public class CharacterTests : GameTest
         Run("click UI_Menu_SelectCharacter.OnClickPurchase");
         Assert.StartsWith(".ﺪﺷ ﻪﺟﺍﻮﻣ ﻞﻜﺸﻣ ﺎﺑ ﺎﻤﺷ ﺪﯾﺮﺧ", Message);
         Assert.False(Character(4).IsPurchased);
+        Assert.StartsWith("Error: no method", Run("click MainManager.SelectCharacterResult 4"));
         Run("click SubDialogueSystem.OnClickOk", "click UI_Menu_SelectCharacter.OnBackClick", "wait 1");
         Assert.Equal(Scenes.MainMenu, Scene.CurrentScene);
     }

@@ -87,18 +87,21 @@ public class DiceTests : BoardTest
     }
 
     [Fact]
-    public void ZoomingOutAwayFromTheEdgesStaysInBounds()
+    public void ZoomingOutByAnEdgeShiftsTheCameraIntoBounds()
     {
         Offline("Sara", "Reza");
         var cam = Core.MyCameraSystem;
+        var area = cam.MyBackElement.CameraArea;
         Assert.True(Until(() => Dice.CanDicing));
         Dice.ChangeStateDicingWithButton(0);
-        Run("mouse down 640 360", "mouse drag 417 360", "mouse up 417 360");
-        var control = One<CamControlTest>();
-        control.MyZoomSlider.value = cam.MaxZoom;
-        control.Zoom(0);
-        float half = cam.MyCamera.orthographicSize * cam.MyCamera.aspect, x = cam.MyCameraTransform.position.x;
-        Assert.InRange(x, cam.MyBackElement.CameraArea.x + half, cam.MyBackElement.CameraArea.x + cam.MyBackElement.CameraArea.width - half);
+        int to = 640 - (int)((area.x + area.width - 1 - cam.MyCamera.orthographicSize * cam.MyCamera.aspect - cam.MyCameraTransform.position.x) * 72);
+        Run("mouse down 640 360", "mouse drag " + to + " 360", "mouse up " + to + " 360");
+        float x = cam.MyCameraTransform.position.x, half = cam.MaxZoom * cam.MyCamera.aspect;
+        Assert.True(x + half > area.x + area.width);
+        Run("type CamControlTest.MyZoomSlider " + cam.MaxZoom, "click CamControlTest.Zoom 0");
+        Assert.Equal(cam.MaxZoom, cam.MyCamera.orthographicSize);
+        Assert.InRange(cam.MyCameraTransform.position.x, area.x + half, x - 0.1f);
+        Assert.True(cam.MyCameraTransform.position.x + half < area.x + area.width);
     }
 
     [Fact]

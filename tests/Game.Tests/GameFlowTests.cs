@@ -172,7 +172,7 @@ public class GameFlowTests : BoardTest
 
         Throw(6);
         Assert.True(Until(() => Turn == "Sara" && DiceUp));
-        Assert.False(P(1).InCage);
+        Assert.False(P(1).InCage || P(1).MyPlayerSettings.Cage.activeSelf);
         Assert.Equal(1, P(1).CellNumber);
         Throw(6);
         Assert.True(Until(() => Turn == "Reza" && DiceUp));

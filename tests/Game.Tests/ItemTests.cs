@@ -81,7 +81,7 @@ public class ItemTests : BoardTest
         Host.Run(ItemDB.Instance.IceMinTime - 0.5f);
         Assert.Equal("Sara", Turn);
         Assert.True(Until(() => Turn == "Reza" && DiceUp));
-        Assert.False(P(0).IsFrozen);
+        Assert.False(P(0).IsFrozen || P(0).MyPlayerSettings.Ice.activeSelf);
         RezaThrows();
 
         Assert.Equal(31, Open(ItemType.Trap));

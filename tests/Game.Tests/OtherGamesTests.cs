@@ -10,7 +10,7 @@ public class OtherGamesTests : GameTest
     public void AfterAGameTheOtherGamesPageDownloadsAndGoesBack()
     {
         StartNamed();
-        Assert.Equal(new[] { "Ludo Night", "Chess Club" }, One<SytaVelProduct>().Games.Select(g => g.gameTitle));
+        Assert.Equal(new[] { "Board Race", "Ludo Night", "Chess Club" }, One<SytaVelProduct>().Games.Select(g => g.gameTitle));
         Assert.True(File.Exists(Path.Combine(Dir, "SytaVel", "ludo.png")));
         Scene.Load(Scenes.AdScene);
         Run("wait 1");

@@ -53,6 +53,7 @@ public class SetupTests : GameTest
         Run("click UI_Menu_SelectCharacter.OnClickPurchase");
         Step("UI_Menu_SelectCharacter.OnClickPurchase", Scenes.SetUserNames, 1);
         Step("ChangeNameScene.OnBackClick", Scenes.SelectCharacter, 0);
+        Run("click UI_Menu_SelectCharacter.OnClickPurchase");
         Step("UI_Menu_SelectCharacter.OnClickPurchase", Scenes.SetUserNames, 1);
         Run("type ChangeNameScene.UserNameInputField Reza");
         Step("ChangeNameScene.OnAcceptClick", Scenes.SelectCharacter, 1);
