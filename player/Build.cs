@@ -262,6 +262,8 @@ public static class Build
             return null;
         var asset = (Object)Activator.CreateInstance(t, true);
         asset.name = name;
+        if (asset is AudioClip clip)
+            clip.length = 1;
         return asset;
     }
 

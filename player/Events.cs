@@ -1,11 +1,13 @@
 /*
  * The animation events: what the game's animation clips would call at their end, run a short
  * while after the code sets the animator parameter (Animator.Hook) or shows the window (Shown),
- * on the component the clip's event would reach (DESIGN's animation-event table).
+ * on the component the clip's event would reach (DESIGN's animation-event table); and the lists'
+ * pointer triggers.
  */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class Events
 {
@@ -83,5 +85,32 @@ public class Shown : MonoBehaviour
     {
         for (int i = 0; i < Calls.Length; i++)
             Target.Invoke(Calls[i], Events.Delay * (i + 1));
+    }
+}
+
+/// <summary>
+/// The scene's event trigger on a list: a press over the list's rect (screen pixels about the screen's
+/// centre, as its ScrollRect takes them) calls Down, and its release Up.
+/// </summary>
+public class ListTrigger : MonoBehaviour, IBeginDragHandler, IEndDragHandler
+{
+    public Action Down;
+    public Action<BaseEventData> Up;
+    bool pressed;
+
+    public void OnBeginDrag(PointerEventData data)
+    {
+        var r = ((RectTransform)transform).rect;
+        var c = transform.position;
+        pressed = Mathf.Abs(data.position.x - 640 - c.x) <= r.width / 2 && Mathf.Abs(data.position.y - 360 - c.y) <= r.height / 2;
+        if (pressed)
+            Down();
+    }
+
+    public void OnEndDrag(PointerEventData data)
+    {
+        if (pressed)
+            Up(data);
+        pressed = false;
     }
 }

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using SytaVel;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Build;
 
@@ -108,6 +109,7 @@ public static class SceneBuilders
 
         loader.CafeBazarURl = "bazaar://details?id=com.sytavel.mpo";
         loader.MenuAudio.volume = 0;
+        loader.MenuAudio.clip.length = 600;
         Into(loader.ErrorText, loader.ErroPage);
         Caption(loader.ConnectionPage, loader.ForceUpdateGameObject);
         Into(coins.MyCoinStore, coins.StoreGameObject);
@@ -169,6 +171,7 @@ public static class SceneBuilders
         Fill();
 
         select.avatarsDistance = 270;
+        List(select.MyScroll, select.ContentRect, select.OnTouch, select.OnDeTouch);
         select.MyCam.orthographicSize = 360;
         select.MyCam.transform.localPosition = new Vector3(0, 0, -10);
         Into(select.CharacterPriceText, select.CharacterPriceObj);
@@ -189,6 +192,20 @@ public static class SceneBuilders
         Fill();
 
         select.CanvasRect.sizeDelta = new Vector2(1280, 720);
+        List(Part<ScrollRect>(select, "Scroll"), select.ContentRect, select.OnTouch, (data) => select.OnDetouch());
+    }
+
+    /// <summary>
+    /// A list across the middle of the screen: its ScrollRect moves the content, and its event trigger
+    /// calls the page on pointer down and up.
+    /// </summary>
+    static void List(ScrollRect scroll, RectTransform content, Action down, Action<BaseEventData> up)
+    {
+        scroll.content = content;
+        ((RectTransform)scroll.transform).sizeDelta = new Vector2(1280, 300);
+        var trigger = Add<ListTrigger>(scroll.gameObject);
+        trigger.Down = down;
+        trigger.Up = up;
     }
 
     static void MatchMakingRoom()
@@ -273,7 +290,7 @@ public static class SceneBuilders
         dice.ToturialWaitTime = 3;
         dice.WatchAroundTime = 5;
         tool.MyCamera = eye;
-        tool.HeightColiders = 2;
+        tool.HeightColiders = 4;
 
         // the board's camera and its drag pad, shown while watching around
         cameras.MinZoom = 3;
@@ -293,6 +310,12 @@ public static class SceneBuilders
         Fill();
 
         dice.DefultDiceTheme.Sides = Sprites("DiceSide", 6);
+        // the tray as the saved scene holds it: a floor and four walls around the dice camera's view, the
+        // west and east walls turned to run along z
+        tool.WestT.localRotation = tool.EastT.localRotation = Quaternion.Euler(0, 90, 0);
+        tool.SetCol();
+        foreach (var wall in new[] { tool.NorthT, tool.SouthT, tool.WestT, tool.EastT })
+            Add<BoxCollider>(wall.gameObject);
         Into(dice.ExpireText, dice.ExpireTimerObject);
         foreach (var page in new[] { dice.EyePageUI, dice.DicingPrentUIStaff, dice.DiceShopButton, dice.ToturialGameOBject, dice.DiceShopTutorialObject, dice.ExpireTimerObject })
             Into(page, dice.DiceCanvas);

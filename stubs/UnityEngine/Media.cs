@@ -83,16 +83,19 @@ namespace UnityEngine
         public byte[] EncodeToPNG() { return data ?? new byte[0]; }
     }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        public float length;
+    }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        bool playing;
-        public bool isPlaying { get { return playing && enabled && gameObject.activeInHierarchy; } }
-        public void Play() { playing = clip != null; }
-        public void Stop() { playing = false; }
+        float end;
+        public bool isPlaying { get { return Time.time < end && enabled && gameObject.activeInHierarchy; } }
+        public void Play() { end = clip != null ? Time.time + clip.length : 0; }
+        public void Stop() { end = 0; }
     }
 
     public class WWW

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine engine API (Camera, Physics, colliders, Rigidbody): an orthographic camera on
-// a 1280x720 screen, rays against box colliders, and a rigidbody that slides, slows and rests on a face.
+// a 1280x720 screen, rays against box colliders, and a rigidbody that slides and rolls, stops at box colliders,
+// slows and rests on a face, or leaning against a collider.
 using System;
 using System.Collections.Generic;
 
@@ -107,28 +108,42 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
 
-        public void AddForce(Vector3 force) { velocity += force; }
+        // As in Unity, forces on a body whose object is inactive do nothing.
+        public void AddForce(Vector3 force) { if (gameObject.activeInHierarchy) velocity += force; }
         public void AddTorque(float x, float y, float z)
         {
+            if (!gameObject.activeInHierarchy) return;
             angularVelocity += new Vector3(x, y, z);
             if (angularVelocity.magnitude > 7f) angularVelocity = angularVelocity.normalized * 7f;
         }
         bool Resting { get { return velocity == Vector3.zero && angularVelocity == Vector3.zero; } }
 
-        // One frame: move and turn, slow down, and once slow enough stop square on a face.
+        // One frame: slide and roll over the floor (a cube of the transform's scale) until a box collider
+        // stops it, turn by the torque, slow down, and once slow enough stop square on a face, or leaning
+        // on the collider it stopped against.
         internal void Simulate(float dt)
         {
             if (Resting) return;
             var t = transform;
-            t.position = t.position + velocity * dt;
+            var step = velocity * dt;
+            float half = t.lossyScale.x / 2, d = step.magnitude;
+            bool wall = false;
+            if (d > 0)
+            {
+                foreach (var hit in Physics.RaycastAll(t.position, step, d + half, -1))
+                    if (hit.collider.gameObject != gameObject) { wall = true; d = Mathf.Max(0, hit.distance - half); break; }
+                t.position = t.position + step.normalized * d;
+                t.rotation = Quaternion.AngleAxis(d / half * Mathf.Rad2Deg, Vector3.Cross(Vector3.up, step)) * t.rotation;
+            }
             float w = angularVelocity.magnitude;
             if (w > 0) t.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * t.rotation;
-            velocity = velocity * 0.9f;
+            velocity = wall ? Vector3.zero : velocity * 0.9f;
             angularVelocity = angularVelocity * 0.9f;
             if (velocity.magnitude < 0.03f)
             {
                 var e = t.rotation.eulerAngles;
                 t.rotation = Quaternion.Euler(Snap(e.x), Snap(e.y), Snap(e.z));
+                if (wall) t.rotation = Quaternion.AngleAxis(30, Vector3.Cross(Vector3.up, step)) * t.rotation;
                 velocity = Vector3.zero;
                 angularVelocity = Vector3.zero;
             }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI and UnityEngine.EventSystems API (Text, Image, Button, InputField,
-// Slider, ScrollRect, Mask, Canvas, pointer event data and drag handlers): components that keep their values.
+// Slider, ScrollRect, Mask, Canvas, pointer event data and drag handlers): components that keep their values; a
+// ScrollRect's content follows a horizontal drag over it.
 
 namespace UnityEngine.EventSystems
 {
@@ -49,10 +50,30 @@ namespace UnityEngine.UI
         public float value { get { return v; } set { v = Mathf.Clamp(value, minValue, maxValue); } }
     }
 
-    public class ScrollRect : MonoBehaviour
+    public class ScrollRect : MonoBehaviour, UnityEngine.EventSystems.IBeginDragHandler, UnityEngine.EventSystems.IDragHandler, UnityEngine.EventSystems.IEndDragHandler
     {
+        public RectTransform content;
         public Vector2 velocity;
+        bool dragging;
+        float lastX;
         public void StopMovement() { velocity = Vector2.zero; }
+
+        // A drag that starts over the rect (in screen pixels about the screen's centre, as on a full-screen
+        // canvas) moves the content across with the pointer.
+        public void OnBeginDrag(UnityEngine.EventSystems.PointerEventData data)
+        {
+            var r = ((RectTransform)transform).rect;
+            var c = transform.position;
+            dragging = Mathf.Abs(data.position.x - 640 - c.x) <= r.width / 2 && Mathf.Abs(data.position.y - 360 - c.y) <= r.height / 2;
+            lastX = data.position.x;
+        }
+        public void OnDrag(UnityEngine.EventSystems.PointerEventData data)
+        {
+            if (dragging)
+                content.anchoredPosition = content.anchoredPosition + new Vector2(data.position.x - lastX, 0);
+            lastX = data.position.x;
+        }
+        public void OnEndDrag(UnityEngine.EventSystems.PointerEventData data) { dragging = false; }
     }
 
     public class Mask : MonoBehaviour { }

@@ -56,12 +56,12 @@ public class CharacterTests : GameTest
     }
 
     [Fact]
-    public void ReleasedScrollSnapsToTheNearestCharacter()
+    public void ASwipeMovesTheListAndTheReleaseSnapsToTheNearestCharacter()
     {
         var sc = Online();
-        Run("wait 0.5", "click UI_Menu_SelectCharacter.OnTouch");
-        sc.ContentRect.anchoredPosition = new Vector2(-3 * 270 + 60, 0);
-        Run("wait 0.1", "click UI_Menu_SelectCharacter.OnDeTouch", "wait 0.5");
+        Run("wait 0.5", "mouse down 640 360", "mouse drag -110 360", "wait 0.1");
+        Assert.Equal(-3 * 270 + 60, sc.ContentRect.anchoredPosition.x, 0.5);
+        Run("mouse up -110 360", "wait 0.5");
         Assert.Equal(-3 * 270, sc.ContentRect.anchoredPosition.x, 0.5);
         Assert.Equal(Character(3).FarsiName, sc.MyTitleText.text);
     }

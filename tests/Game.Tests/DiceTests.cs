@@ -29,15 +29,31 @@ public class DiceTests : BoardTest
     }
 
     [Fact]
-    public void AMirrorIsShownAndThrownAgain()
+    public void AThrowIntoTheTraysSideRestsLeaningAMirrorThrownAgain()
     {
         Offline("Sara", "Reza");
-        Throw(-1);
-        Assert.Equal("ﻪﻨﯿﯾﺁ", Ui.ShowDiceResultText.text);
-        Assert.True(DiceUp);
+        Assert.True(Until(() => Dice.CanDicing));
+        Run("mouse down 640 360", "wait 0.3", "mouse drag 1200 420", "mouse up 1270 440");
+        Assert.True(Until(() => Ui.ShowDiceResultText.text == "ﻪﻨﯿﯾﺁ"));
+        Assert.True(Until(() => DiceUp && Dice.CanDicing));
+        Assert.Equal("Sara", Turn);
         Throw(4);
         Assert.True(Until(() => Turn == "Reza"));
         Assert.Equal(5, P(0).CellNumber);
+    }
+
+    [Fact]
+    public void ATouchHeldAcrossTheReArmThrowsTheHiddenDieAndTheThrowEnds()
+    {
+        Offline("Sara", "Reza");
+        Assert.True(Until(() => Dice.CanDicing));
+        Run("mouse down 640 200", "mouse drag 640 300");
+        Dice.SendResult(1);
+        Assert.True(Until(() => Turn == "Reza" && Dice.CanDicing));
+        Run("mouse up 640 500");
+        var pad = Dice.MyTouchPad.GetComponent<UiObject>();
+        Assert.False(pad.enabled);
+        Assert.True(Until(() => pad.enabled, 5));
     }
 
     [Fact]

@@ -21,11 +21,12 @@ public class LevelSelectTests : GameTest
     }
 
     [Fact]
-    public void TooFewCoinsOpenTheStoreAndBackGoesToCharacters()
+    public void ASwipeBrowsesTooFewCoinsOpenTheStoreAndBackGoesToCharacters()
     {
         ToSelectLevel();
-        One<UI_Menu_SelectLevel>().MyLvelsButtons[2].OnClick();
-        Run("wait 1", "click UI_Menu_SelectLevel.OnSelectClick", "wait 1");
+        Run("mouse down 640 360", "mouse drag 480 360", "mouse up 480 360", "wait 1");
+        Assert.Equal(Ui_Menu_SelectLevel_Button.state.big, One<UI_Menu_SelectLevel>().MyLvelsButtons[2].CurrentState);
+        Run("click UI_Menu_SelectLevel.OnSelectClick", "wait 1");
         Assert.True(CoinSystem.Instance.StoreGameObject.activeSelf);
         Assert.Equal(300, User.MyUserData.Coin);
         Assert.Equal(Scenes.SelectLevel, Scene.CurrentScene);

@@ -59,5 +59,7 @@ public class PanelTests : GameTest
         Assert.False(ui.EmojiSenderWindow.MyGameObject.activeSelf);
         Assert.True(CoreManager.Instance.Players[0].Controller.MyPlayerSettings.MyAudioSource.isPlaying);
         Assert.Contains(Host.All<UI_PlayerRadar_Thing>(), t => t.EmojiObj.activeInHierarchy && t.EmojiImage.sprite == CoreManager.Instance.EmojiSprites[1]);
+        Run("wait 1.5", "click EmojiSenderWindow.OnClick", "click OnlineGamePlayUIManager.PlayVoiceEmoji Cry");
+        Assert.Contains(Host.All<UI_PlayerRadar_Thing>(), t => t.EmojiObj.activeInHierarchy && t.EmojiImage.sprite == CoreManager.Instance.EmojiSprites[3]);
     }
 }
