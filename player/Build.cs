@@ -183,7 +183,7 @@ public static class Build
         for (var t = o.GetType(); t != null && t != typeof(object); t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                if (!f.IsPublic || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
                     continue;
                 var v = f.GetValue(o);
                 if (leave.Contains(t.Name + "." + f.Name))

@@ -173,7 +173,7 @@ namespace UnityEngine
         }
     }
 
-    // JSON into an object's serialized fields (public and [SerializeField]); UnityEngine.Object fields
+    // JSON into an object's serialized fields (public); UnityEngine.Object fields
     // written as a name become blank placeholders of their type.
     sealed class Fields : JsonConverterFactory
     {
@@ -208,7 +208,7 @@ namespace UnityEngine
             if (e.ValueKind != JsonValueKind.Object) return o;
             for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                 foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && e.TryGetProperty(f.Name, out var v))
+                    if (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && e.TryGetProperty(f.Name, out var v))
                         f.SetValue(o, v.Deserialize(f.FieldType, options));
             return o;
         }

@@ -79,7 +79,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Space = 32, A = 97, B, C, E = 101, F, L = 108, M, N, O, P, Q, R, S, W = 119, X,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323
     }
 
@@ -132,7 +132,6 @@ namespace UnityEngine
         public override string ToString() { return "proxy " + javaInterface; }
     }
 
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]

@@ -24,7 +24,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !Dead(o); }
         public override bool Equals(object o) { return o is Object u ? this == u : (o == null && destroyed); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
