@@ -5,7 +5,6 @@
  * pointer triggers.
  */
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -35,11 +34,6 @@ public static class Events
         (typeof(PlayerSettings), "CageAnimator", "Hide", null, typeof(DeactiveMe), "Deactive"),
     };
 
-    /// <summary>
-    /// When each scheduled end event runs: a clip plays once, so one still pending is not scheduled again.
-    /// </summary>
-    static readonly Dictionary<(MonoBehaviour, string), float> pending = new Dictionary<(MonoBehaviour, string), float>();
-
     public static void Hook(Animator animator, string param, object value)
     {
         foreach (var row in table)
@@ -56,12 +50,9 @@ public static class Events
                 target = Build.Get(animator.gameObject, t);
             else if (row.target is string f)
                 target = row.owner.GetField(f).GetValue(owner);
-            if (target is MonoBehaviour m && m != null
-                && !(pending.TryGetValue((m, row.method), out float at) && at > Time.time))
-            {
-                pending[(m, row.method)] = Time.time + Delay;
+            // a clip plays once: an end event still pending is not scheduled again
+            if (target is MonoBehaviour m && m != null && !m.IsInvoking(row.method))
                 m.Invoke(row.method, Delay);
-            }
         }
     }
 }
@@ -89,8 +80,7 @@ public class Shown : MonoBehaviour
 }
 
 /// <summary>
-/// The scene's event trigger on a list: a press over the list's rect (screen pixels about the screen's
-/// centre, as its ScrollRect takes them) calls Down, and its release Up.
+/// The scene's event trigger on a list: a press over the list's rect calls Down, and its release Up.
 /// </summary>
 public class ListTrigger : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 {
@@ -100,9 +90,7 @@ public class ListTrigger : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     public void OnBeginDrag(PointerEventData data)
     {
-        var r = ((RectTransform)transform).rect;
-        var c = transform.position;
-        pressed = Mathf.Abs(data.position.x - 640 - c.x) <= r.width / 2 && Mathf.Abs(data.position.y - 360 - c.y) <= r.height / 2;
+        pressed = RectTransformUtility.RectangleContainsScreenPoint((RectTransform)transform, data.position);
         if (pressed)
             Down();
     }

@@ -109,6 +109,7 @@ namespace UnityEngine
         {
             timers.Add(new Timer { at = Time.time + seconds, owner = owner, method = method });
         }
+        internal static bool Invoking(MonoBehaviour owner, string method) { return timers.Exists(t => ReferenceEquals(t.owner, owner) && t.method == method); }
         internal static void Cancel(MonoBehaviour owner) { timers.RemoveAll(t => ReferenceEquals(t.owner, owner)); }
 
         // Calls a parameterless method found by name (private ones and those of base classes too).

@@ -237,6 +237,7 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) { Host.Later(this, methodName, time); }
+        public bool IsInvoking(string methodName) { return Host.Invoking(this, methodName); }
     }
 
     public class ScriptableObject : Object { }

@@ -127,13 +127,14 @@ namespace UnityEngine
             var t = transform;
             var step = velocity * dt;
             float half = t.lossyScale.x / 2, d = step.magnitude;
+            var across = Vector3.Cross(Vector3.up, step);
             bool wall = false;
             if (d > 0)
             {
                 foreach (var hit in Physics.RaycastAll(t.position, step, d + half, -1))
                     if (hit.collider.gameObject != gameObject) { wall = true; d = Mathf.Max(0, hit.distance - half); break; }
                 t.position = t.position + step.normalized * d;
-                t.rotation = Quaternion.AngleAxis(d / half * Mathf.Rad2Deg, Vector3.Cross(Vector3.up, step)) * t.rotation;
+                t.rotation = Quaternion.AngleAxis(d / half * Mathf.Rad2Deg, across) * t.rotation;
             }
             float w = angularVelocity.magnitude;
             if (w > 0) t.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * t.rotation;
@@ -143,7 +144,7 @@ namespace UnityEngine
             {
                 var e = t.rotation.eulerAngles;
                 t.rotation = Quaternion.Euler(Snap(e.x), Snap(e.y), Snap(e.z));
-                if (wall) t.rotation = Quaternion.AngleAxis(30, Vector3.Cross(Vector3.up, step)) * t.rotation;
+                if (wall) t.rotation = Quaternion.AngleAxis(30, across) * t.rotation;
                 velocity = Vector3.zero;
                 angularVelocity = Vector3.zero;
             }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine engine API (Transform, RectTransform): a parent/child tree with local
+// Stand-in for Unity's UnityEngine engine API (Transform, RectTransform, RectTransformUtility): a parent/child tree with local
 // position, rotation and scale; world values composed through the parents.
 using System.Collections.Generic;
 
@@ -74,6 +74,17 @@ namespace UnityEngine
         {
             var d = worldPosition - position;
             if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d, Vector3.up);
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        // The rect in screen pixels about the screen's centre, as on a full-screen canvas.
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
+        {
+            var r = rect.rect;
+            var c = rect.position;
+            return Mathf.Abs(screenPoint.x - 640 - c.x) <= r.width / 2 && Mathf.Abs(screenPoint.y - 360 - c.y) <= r.height / 2;
         }
     }
 

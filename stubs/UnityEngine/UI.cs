@@ -58,13 +58,10 @@ namespace UnityEngine.UI
         float lastX;
         public void StopMovement() { velocity = Vector2.zero; }
 
-        // A drag that starts over the rect (in screen pixels about the screen's centre, as on a full-screen
-        // canvas) moves the content across with the pointer.
+        // A drag that starts over the rect moves the content across with the pointer.
         public void OnBeginDrag(UnityEngine.EventSystems.PointerEventData data)
         {
-            var r = ((RectTransform)transform).rect;
-            var c = transform.position;
-            dragging = Mathf.Abs(data.position.x - 640 - c.x) <= r.width / 2 && Mathf.Abs(data.position.y - 360 - c.y) <= r.height / 2;
+            dragging = RectTransformUtility.RectangleContainsScreenPoint((RectTransform)transform, data.position);
             lastX = data.position.x;
         }
         public void OnDrag(UnityEngine.EventSystems.PointerEventData data)
