@@ -259,7 +259,6 @@ public class AIPlayerController : PlayerControllerBase
 	public override void GetHitByBullet(System.Action done)
 	{
 		IsHitting = true;
-		OffLerping();
 		if (IsWalking)
 		{
 			if (done != null)
@@ -269,6 +268,7 @@ public class AIPlayerController : PlayerControllerBase
 			IsHitting = false;
 			return;
 		}
+		OffLerping();
 		MyPlayerMovement.GetHitByBullet(() =>
 		{
 			if (Random.value < 0.5f)
@@ -336,7 +336,7 @@ public class AIPlayerController : PlayerControllerBase
 		{
 			PlayDialogue(CharacterAudioState.Oops);
 		}
-		MyPlayerMovement.ChaseByDog(CellNumber + cell, GetAvailbeOffset(CellNumber + cell), () =>
+		MyPlayerMovement.ChaseByDog(c, GetAvailbeOffset(c), () =>
 		{
 			if (Random.value < 0.5f)
 			{

@@ -1,8 +1,8 @@
 /*
  * Turns touch-pad drags into bounded camera moves on CameraSystem and the zoom slider into ZoomTo
  * calls. A touch is handled only while CameraDicingFrozen is set and the dice system is active and
- * able to dice (CanDicing). Touch start and end also tell DiceController to begin or end
- * watching around. A drag marks the camera as touched so that following pauses.
+ * able to dice (CanDicing); a release always is. Touch start and end also tell DiceController to
+ * begin or end watching around. A drag marks the camera as touched so that following pauses.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,21 +28,23 @@ public class CamControlTest : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Any touch failing the gate returns before the phase switch.
+    /// Any touch but a release failing the gate returns before the phase switch, so a drag always
+    /// ends.
     /// </summary>
     private void MyTouchPad_OnTouch(int id, Vector3 pos, TouchPhase phase)
     {
+        bool release = phase == TouchPhase.Ended || phase == TouchPhase.Canceled;
         if (CoreManager.Instance.CameraDicingFrozen)
         {
             if (DiceController.Instance.SystemObj.activeSelf)
             {
-                if (!DiceController.Instance.CanDicing)
+                if (!DiceController.Instance.CanDicing && !release)
                     return;
             }
-            else
+            else if (!release)
                 return;
         }
-        else
+        else if (!release)
             return;
 
         switch (phase)

@@ -310,7 +310,9 @@ public class DiceController : MonoBehaviour
             MyDice.SetSides(numbers);
         }
 
-        DiceMeshRenderer.materials[0] = _activeDiceTheme.Material;
+        Material[] mats = DiceMeshRenderer.materials;
+        mats[0] = _activeDiceTheme.Material;
+        DiceMeshRenderer.materials = mats;
 
         DiceCanvas.SetActive(true);
 
@@ -342,6 +344,7 @@ public class DiceController : MonoBehaviour
             }
             if (CurrentExpireTime >= ExpireTime)
             {
+                WithExpireTime = false;
                 ChangeStateDicing(DicingState.Dining);
                 if (OnEndDicing != null)
                     OnEndDicing(UnityEngine.Random.Range(1, 7));

@@ -31,7 +31,7 @@ public class DiceSelectionWindow : WindowBase {
         }
         else
         {
-            PlayerNameObject.SetActive(false);
+            PlayerNameObject.SetActive(true);
             PlayerNameText.text = player.name;
         }
 

@@ -200,8 +200,9 @@ public class Environment : MonoBehaviour {
 				if (j == cell1 || j == cell2 || j == cell3 || j == cell4) {
 					
 					Floors [floor].Cells [j].Chest = CoreManager.Instance.MyChestPool.GetFreeItem ();
-					if (Floors [floor].Cells [j].Chest != null) {
-						Floors [floor].Cells [j].Chest.Initialize (ItemDB.Instance.GetItem (), Floors [floor].Cells[j].MyTransform.position + OffsetOfMakeChest);
+					ItemDB.ItemClass item = ItemDB.Instance.GetItem ();
+					if (Floors [floor].Cells [j].Chest != null && item != null) {
+						Floors [floor].Cells [j].Chest.Initialize (item, Floors [floor].Cells[j].MyTransform.position + OffsetOfMakeChest);
 						Floors [floor].Cells [j].Chest.Activate ();
 					}
 

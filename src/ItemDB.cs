@@ -125,6 +125,8 @@ public class ItemDB : ScriptableObject
 
     public ItemClass GetItem()
     {
+        if (!Array.Exists(Items, (i) => i.IsAvailble && i.IsAvaillbleInThisGame()))
+            return null;
         ItemClass item = Items[UnityEngine.Random.Range(0, Items.Length)];
         while (!item.IsAvailble || !item.IsAvaillbleInThisGame())
         {

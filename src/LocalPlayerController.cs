@@ -359,7 +359,7 @@ public class LocalPlayerController : PlayerControllerBase
 			EndChaseByDog(OnEnd);
 			return;
 		}
-		MyPlayerMovement.ChaseByDog(CellNumber + cell, GetAvailbeOffset(CellNumber + cell), () =>
+		MyPlayerMovement.ChaseByDog(c, GetAvailbeOffset(c), () =>
 		{
 			EndChaseByDog(OnEnd);
 

@@ -815,6 +815,8 @@ public class PlayerMovement : PlayerMovementBase
         }
         if (numberTarget == cellNumber)
         {
+            if (OnEnd != null)
+                OnEnd();
             return;
         }
         if (_myMotor != null)
@@ -961,6 +963,8 @@ public class PlayerMovement : PlayerMovementBase
         }
         if (numberOfCell == cellNumber)
         {
+            if (Done != null)
+                Done();
             return;
         }
         int floor = Environment.Instance.GetFloorNumber(numberOfCell);
@@ -1316,6 +1320,9 @@ public class PlayerMovement : PlayerMovementBase
 
 
         #region Local Function
+        // Test keys, for development builds only.
+        if (!Debug.isDebugBuild)
+            return;
 
         if (Input.GetKeyDown(KeyCode.Space))
         {

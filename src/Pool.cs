@@ -96,7 +96,7 @@ public class Pool<T> : MonoBehaviour where T : Fish
 
             if (index >= items.Length)
             {
-                index = 1;
+                index = 0;
             }
 
             if (!items[index].IsActive)

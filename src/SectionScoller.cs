@@ -100,8 +100,8 @@ public abstract class SectionScroller : MonoBehaviour
 
                     _canSectionSelected = _touchedBefore = true;
 
-                    _startPos = _parentTr.position.x;
-                    _deltaPos = mouseOrTouchEvent.pos.x - _parentTr.position.x;
+                    _startPos = _parentTr.localPosition.x;
+                    _deltaPos = mouseOrTouchEvent.pos.x - _parentTr.localPosition.x;
 
                     // After _maxDelayToSelect seconds this clears _canSectionSelected, so a long
                     // press never selects.
@@ -117,7 +117,7 @@ public abstract class SectionScroller : MonoBehaviour
 
                     if (_canSectionSelected)
                     {
-                        if (Mathf.Abs(_startPos - _parentTr.position.x) > MaxMoveToSelect)
+                        if (Mathf.Abs(_startPos - _parentTr.localPosition.x) > MaxMoveToSelect)
                         {
                             _canSectionSelected = false;
                         }
@@ -128,20 +128,20 @@ public abstract class SectionScroller : MonoBehaviour
             // Cancel comes from UiObject when hits on the collider stop without a release, and it
             // snaps the same way a release does.
             case MouseOrTouchType.Cancel:
-                if (Mathf.Abs(_startPos - _parentTr.position.x) > MinMoveToScroll)
+                if (Mathf.Abs(_startPos - _parentTr.localPosition.x) > MinMoveToScroll)
                 {
                     // A real drag advances one whole page in its direction. With SpaceDistance 500
                     // and three sections (_minPos -1000), dragging left from 0 to -120 gives
                     // -0.24, which truncates to 0; moving left subtracts 1, so the target is -500.
                     // Dragging right from -500 to -380 gives -0.76, which truncates to 0 with
                     // nothing subtracted, so the target is 0.
-                    _destPos = Mathf.Max(_minPos, ((int)((_parentTr.position.x / SpaceDistance)) - ((_startPos > _parentTr.position.x) ? 1 : 0)) * SpaceDistance);
+                    _destPos = Mathf.Max(_minPos, ((int)((_parentTr.localPosition.x / SpaceDistance)) - ((_startPos > _parentTr.localPosition.x) ? 1 : 0)) * SpaceDistance);
                 }
                 else
                 {
                     // A short move rounds to the nearest page: -260 / 500 = -0.52 rounds to -1, so
                     // the parent returns to -500.
-                    _destPos = Mathf.RoundToInt(_parentTr.position.x / SpaceDistance) * SpaceDistance;
+                    _destPos = Mathf.RoundToInt(_parentTr.localPosition.x / SpaceDistance) * SpaceDistance;
                 }
                 _moving = true;
                 // Cleared here so that the next press starts a new drag.

@@ -26,7 +26,7 @@ public class UI_DiceShopWindow : WindowBase
         this.WaitingGameObject.SetActive(false);
         this.ShopGameObject.SetActive(true);
         this.Parent = _parent;
-        this.MaxTime = expireTime;
+        this.MaxTime = _expireTime;
         this.activatedTime = DateTime.Now.Ticks;
         this.expireTime = this.activatedTime + _expireTime * 10000000;
         for (int i = 0; i < this.MyButtons.Length; i++)
@@ -41,7 +41,7 @@ public class UI_DiceShopWindow : WindowBase
     {
         this.asd = true;
         this._dice = dice;
-        this.MaxTime = expireTime;
+        this.MaxTime = _expireTime;
         this.activatedTime = DateTime.Now.Ticks;
         this.expireTime = this.activatedTime + _expireTime * 10000000;
         this.ShopGameObject.SetActive(true);

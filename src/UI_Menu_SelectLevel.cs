@@ -191,6 +191,7 @@ public class UI_Menu_SelectLevel : MonoBehaviour
             }
         }
 
+        LerpTo(-target * everyLevelNumber);
         UI_Menu_SelectLevel_OnClickEvent(target);
     }
 

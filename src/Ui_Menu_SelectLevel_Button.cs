@@ -75,7 +75,7 @@ public class Ui_Menu_SelectLevel_Button : Fish
 
         MyRect.localScale = new Vector3(1, 1, 1);
         Vector3 p = MyRect.position;
-        p.y = pos.z;
+        p.y = pos.y;
         p.x = pos.x;
         p.z = pos.z;
         MyRect.anchoredPosition = p;

@@ -4,7 +4,8 @@
  * ReadInfoFile when autoCheckForGames is set; it fills games and seenGames, then _FetchGamePosters
  * adds each index whose poster loads to loadedGames and marks the component ready. ShowProduct
  * picks the least-shown loaded game, hands it and the callback to OtherGamesSceneController
- * through static fields and instantiates prefab to show it.
+ * through static fields and instantiates prefab to show it; with no game to offer it runs the
+ * callback at once.
  */
 using UnityEngine;
 using System;
@@ -95,6 +96,8 @@ namespace SytaVel
 			WWW www = new WWW (fileUrl);
 			yield return www;
 			if (string.IsNullOrEmpty (www.error)) {
+				games.Clear ();
+				loadedGames.Clear ();
 				StringReader reader = new StringReader (www.text);
 				string label;
 				// Entries are title, bundle id, poster URL and store URL, one per line, then an
@@ -156,9 +159,9 @@ namespace SytaVel
 				if (games [i].id.ToLower () == bundleID) {
 					continue;
 				}
-				// Cache names keep only the URL's file name, so two poster URLs that both end in
-				// poster.png share one cached file.
-				string fileUrl = Application.persistentDataPath + "/SytaVel/" + Path.GetFileName (games [i].imageUrl);
+				// Posters are cached by file name in a folder of the game's id, so two games whose
+				// poster URLs both end in poster.png keep their own.
+				string fileUrl = Application.persistentDataPath + "/SytaVel/" + games [i].id + "/" + Path.GetFileName (games [i].imageUrl);
 				string directory = System.IO.Path.GetDirectoryName (fileUrl);
 				if (!Directory.Exists (directory)) {
 					Directory.CreateDirectory (directory);
@@ -235,6 +238,11 @@ namespace SytaVel
 				}
 			}
 
+			if (minIndices.Count == 0) {
+				if (doneAction != null)
+					doneAction ();
+				return;
+			}
 			//Randomly select from minIndices
 			int index = minIndices [UnityEngine.Random.Range (0, minIndices.Count)];
 			seenGames [index]++;
@@ -289,10 +297,14 @@ namespace SytaVel
 				} catch (System.Exception e) {
 					Debug.Log ("exception" + e.Message);
 				}
+				up.Dispose ();
+				ca.Dispose ();
+				packageManager.Dispose ();
 						
 				if (launchIntent == null) {
 					return false;
 				} else {
+					launchIntent.Dispose ();
 					return true;
 				}
 

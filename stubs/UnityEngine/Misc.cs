@@ -101,7 +101,7 @@ namespace UnityEngine
     }
 
     // The Android bridge: there is no Java here; every call prints itself and answers an empty object or a default.
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; Console.Out.WriteLine("AndroidJavaObject: new " + className + Args(args)); }
@@ -113,6 +113,7 @@ namespace UnityEngine
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject("(" + what + ")", true);
             return default(T);
         }
+        public void Dispose() { }
         public void Call(string methodName, params object[] args) { Console.Out.WriteLine("AndroidJavaObject: " + className + "." + methodName + Args(args)); }
         public T Call<T>(string methodName, params object[] args) { return Default<T>(className + "." + methodName + Args(args)); }
         public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(className + "." + methodName + Args(args)); }

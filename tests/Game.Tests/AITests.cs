@@ -59,4 +59,31 @@ public class AITests : BoardTest
         Assert.False(P(2).InCage);
         Assert.Equal(new[] { 1, 1 }, new[] { P(1).CellNumber, P(2).CellNumber });
     }
+
+    [Fact]
+    public void AnAIHitWhileWalkingWalksOnAndADogChaseStopsOnTheFirstCell()
+    {
+        Online();
+        Throw(2);
+        var ai = (AIPlayerController)P(1);
+        Assert.True(Until(() => ai.IsWalking));
+        bool hit = false;
+        ai.GetHitByBullet(() => hit = true);
+        Assert.True(hit);
+        Assert.True(Until(() => !ai.IsWalking));
+        Assert.Equal(1 + ai.LastDiceResultNumber, ai.CellNumber);
+        Assert.True(Until(() => DiceUp));
+
+        var first = Environment.Instance.GetCell(1);
+        first.Offset = new CellBase.OffsetClass { poses = first.Offset.poses.Select(o => o + Vector3.right).ToArray() };
+        foreach (var i in new[] { 0, 1 })
+        {
+            Place(i, 3);
+            bool ended = false;
+            P(i).ChaseByDog(-5, () => ended = true);
+            Assert.True(Until(() => ended));
+            Assert.Equal(1, P(i).CellNumber);
+            Assert.True(Vector3.Distance(P(i).MyPlayerMovement.GetVectorWitchZ(first.MyTransform.position) + P(i).GetAvailbeOffset(1), P(i).MyPlayerSettings.MyTransform.position) < 0.01f);
+        }
+    }
 }

@@ -204,4 +204,18 @@ public class DiceTests : BoardTest
         Assert.Equal(7, P(0).CellNumber);
         Assert.Empty(P(0).PlayerDices);
     }
+
+    [Fact]
+    public void AReleaseAfterTheThrowEndsFreezesStillLetsTheCameraFollowAgain()
+    {
+        Offline("Sara", "Reza");
+        var cam = Core.MyCameraSystem;
+        Assert.True(Until(() => Dice.CanDicing));
+        Dice.ChangeStateDicingWithButton(0);
+        Run("mouse down 640 360", "mouse drag 600 360");
+        Assert.True(cam.Touched);
+        Core.CameraDicingFrozen = false;
+        Run("mouse up 600 360");
+        Assert.True(Until(() => !cam.Touched, 10));
+    }
 }

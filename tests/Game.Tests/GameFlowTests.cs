@@ -251,4 +251,12 @@ public class GameFlowTests : BoardTest
         over.OnClickOk();
         Assert.True(Until(() => Scene.CurrentScene == Scenes.AdScene));
     }
+
+    [Fact]
+    public void KeysPressedInPlayMoveNoPlayer()
+    {
+        Offline("Sara", "Reza");
+        Run("key Space", "key B", "key M", "wait 3");
+        Assert.Equal(new[] { 1, 1 }, new[] { P(0).CellNumber, P(1).CellNumber });
+    }
 }

@@ -174,4 +174,25 @@ public class ItemTests : BoardTest
         Assert.InRange(User.MyUserData.Coin - coins, ItemDB.Instance.CoinMinValue, ItemDB.Instance.CoinMaxValue);
         Assert.Equal(2, P(0).CellNumber);
     }
+
+    [Fact]
+    public void AMotorOrBalloonToTheCellThePlayerStandsOnEndsAtOnce()
+    {
+        Offline("Sara", "Reza");
+        var m = P(0).MyPlayerMovement;
+        int ended = 0;
+        m.GoOnMotorTo(P(0).CellNumber, Vector3.zero, () => ended++);
+        m.FlyOnBaloonTo(P(0).CellNumber, Vector3.zero, () => ended++);
+        Assert.Equal(2, ended);
+    }
+
+    [Fact]
+    public void WithNoItemAvailableTheBoardGetsNoChests()
+    {
+        Offline("Sara", "Reza");
+        foreach (var item in ItemDB.Instance.Items)
+            item.IsAvailble = item.OnlyOnline;
+        Assert.True(System.Threading.Tasks.Task.Run(Environment.Instance.MakeChestOnCells).Wait(5000));
+        Assert.DoesNotContain(Environment.Instance.Floors.SelectMany(f => f.Cells), c => c.Chest != null && c.Chest.IsActive);
+    }
 }

@@ -11,7 +11,7 @@ public class OtherGamesTests : GameTest
     {
         StartNamed();
         Assert.Equal(new[] { "Board Race", "Ludo Night", "Chess Club" }, One<SytaVelProduct>().Games.Select(g => g.gameTitle));
-        Assert.True(File.Exists(Path.Combine(Dir, "SytaVel", "ludo.png")));
+        Assert.True(File.Exists(Path.Combine(Dir, "SytaVel", "com.example.ludo", "ludo.png")));
         Scene.Load(Scenes.AdScene);
         Run("wait 1");
         var page = One<OtherGamesSceneController>();
@@ -55,10 +55,13 @@ public class OtherGamesTests : GameTest
             "Ludo", "com.example.ludo", "file://" + p + "/ludo.png", "bazaar://ludo", "Get 2", "",
             "Chess", "com.example.chess", "file://" + p + "/chess.png", "bazaar://chess", "*"));
         var s = Product(list);
+        bool done = false;
+        SytaVelProduct.ShowProduct(() => done = true);
+        Assert.True(done);
         Run("wait 0.5");
         Assert.Equal(new[] { "Own", "Ludo", "Chess" }, s.Games.Select(g => g.gameTitle));
         Assert.Equal(("Get 2", true, null, false), (s.Games[1].buttonText, s.Games[1].isAvailable, s.Games[2].buttonText, s.Games[2].isAvailable));
-        Assert.Equal(new[] { "chess.png", "ludo.png" }, Directory.GetFiles(Path.Combine(Dir, "SytaVel")).Select(Path.GetFileName).OrderBy(n => n));
+        Assert.Equal(new[] { "com.example.chess/chess.png", "com.example.ludo/ludo.png" }, Directory.GetFiles(Path.Combine(Dir, "SytaVel"), "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(Path.Combine(Dir, "SytaVel"), f)).OrderBy(n => n));
         var shown = Enumerable.Range(0, 4).Select(i => { SytaVelProduct.ShowProduct(); return OtherGamesSceneController.game.gameTitle; }).ToArray();
         Assert.Equal(new[] { "Chess", "Ludo" }, shown.Take(2).OrderBy(t => t));
         Assert.Equal(new[] { "Chess", "Ludo" }, shown.Skip(2).OrderBy(t => t));

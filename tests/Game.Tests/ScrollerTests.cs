@@ -19,4 +19,14 @@ public class ScrollerTests : GameTest
         Assert.Equal(0, pages.localPosition.x, 0.01);
         Assert.DoesNotContain("Section selected", Out("mouse down 640 360", "wait 0.3", "mouse up 640 360", "wait 0.5"));
     }
+
+    [Fact]
+    public void AScrollerAwayFromTheOriginSnapsTheSameWay()
+    {
+        Run("click SectionMenu.Open", "wait 0.1");
+        One<SectionMenu>().transform.position = new UnityEngine.Vector3(6, 0, 5);
+        var pages = One<SectionMenu>().Sections[0].transform.parent;
+        Run("mouse down 640 360", "mouse drag 400 360", "mouse up 400 360", "wait 0.5");
+        Assert.Equal(-4, pages.localPosition.x, 0.01);
+    }
 }
