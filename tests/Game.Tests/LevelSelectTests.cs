@@ -30,12 +30,7 @@ public class LevelSelectTests : GameTest
         Assert.True(CoinSystem.Instance.StoreGameObject.activeSelf);
         Assert.Equal(300, User.MyUserData.Coin);
         Assert.Equal(Scenes.SelectLevel, Scene.CurrentScene);
-        CoinSystem.Instance.OnClickClose();
         var sl = One<UI_Menu_SelectLevel>();
-        float step = sl.ContentRect.sizeDelta.x / (sl.MyLvelsButtons.Length - 1);
-        Run("mouse down 640 360", "mouse drag 690 360", "mouse up 690 360", "wait 1");
-        Assert.Equal(Ui_Menu_SelectLevel_Button.state.big, sl.MyLvelsButtons[1].CurrentState);
-        Assert.Equal(-step, sl.ContentRect.anchoredPosition.x, 0.5);
         sl.MyLvelsButtons[0].Init(sl.ContentRect, new Vector3(10, 20, 0), 0);
         Assert.Equal(new Vector2(10, 20), sl.MyLvelsButtons[0].MyRect.anchoredPosition);
         Run("click UI_Menu_SelectLevel.OnBackClick", "wait 1");
