@@ -68,7 +68,7 @@ public class Dog : Fish {
             if (Vector3.Distance(MyTransform.position, EndPos) < 0.1f)
             {
                 lerping = false;
-                Invoke("WaitfOR2NDlERPI", 1);
+                Invoke("WaitFor2ndLerp", 1);
             }
         }
         else if (lerping2)
@@ -98,7 +98,7 @@ public class Dog : Fish {
 
     }
 
-    private void WaitfOR2NDlERPI()
+    private void WaitFor2ndLerp()
     {
         lerping2 = true;
         t2 = 0;
