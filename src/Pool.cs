@@ -61,7 +61,7 @@ public class Pool<T> : MonoBehaviour where T : Fish
             }
             else //create instances
             {
-                items[xx] = (Instantiate(prefab) as GameObject).GetComponent<T>();
+                items[xx] = Instantiate(prefab).GetComponent<T>();
                 items[xx].name = nameFormat + xx;
             }
             items[xx].myGameObject = items[xx].gameObject;
