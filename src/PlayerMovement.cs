@@ -524,9 +524,9 @@ public class PlayerMovement : PlayerMovementBase
     #endregion
 
     #region Tools
-    float ratioOfSpeed(float a, float b)
+    float ratioOfSpeed(float defaultSpeed, float currentSpeed)
     {
-        return b / a;
+        return currentSpeed / defaultSpeed;
     }
     #endregion
 
