@@ -17,7 +17,7 @@ public class PlayeraTargetButtonPrefab : MonoBehaviour
     public Image MyIamge;
     public Text MyText;
 
-    private bool isAvailble
+    private bool isNotAvailble
     {
         get
         {
@@ -35,7 +35,7 @@ public class PlayeraTargetButtonPrefab : MonoBehaviour
 
     public void OnClick()
     {
-        if (isAvailble)
+        if (isNotAvailble)
         {
             return;
         }
@@ -48,7 +48,7 @@ public class PlayeraTargetButtonPrefab : MonoBehaviour
         if (data.Controller != null)
         {
             MyText.text = data.Controller.CellNumber.ToString();
-            NotAvailbleObj.SetActive(isAvailble);
+            NotAvailbleObj.SetActive(isNotAvailble);
         }
     }
 }
