@@ -64,11 +64,11 @@ public class Chest : ChestBase
 
     }
     ChestBase.OnChestOpen _openAction;
-    public override void Open(ChestBase.OnChestOpen myItem)
+    public override void Open(ChestBase.OnChestOpen onOpen)
     {
 
         // Kept so the coroutine can report the item once the delays finish.
-        _openAction = myItem;
+        _openAction = onOpen;
         BoxAnimator.SetTrigger("Open");
 
         ParticleObj.SetActive(true);
