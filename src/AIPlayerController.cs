@@ -39,11 +39,11 @@ public class AIPlayerController : PlayerControllerBase
 
 	public override void OnReadyPlayerAction()
 	{
-		StartCoroutine(waitForSetREADY(Random.Range(1f, 2f)));
+		StartCoroutine(waitForSetReady(Random.Range(1f, 2f)));
 	}
 
 	private bool chancy = false;
-	private System.Collections.IEnumerator waitForSetREADY(float s)
+	private System.Collections.IEnumerator waitForSetReady(float s)
 	{
 		yield return new WaitForSeconds(s);
 		walk(1, GetAvailbeOffset(1), () =>

@@ -117,9 +117,9 @@ public class ItemDB : ScriptableObject
 
         for (int i = 0; i < Items.Length; i++)
         {
-            string availbleSTring = Items[i].IsAvailble == true ? "____________ Availble" : string.Empty;
-            availbleSTring += Items[i].OnlyOnline == true ? " ______ Only Online" : string.Empty;
-            Items[i]._ShowName = Items[i].Type + " - " + Items[i].Category + availbleSTring;
+            string availbleString = Items[i].IsAvailble == true ? "____________ Availble" : string.Empty;
+            availbleString += Items[i].OnlyOnline == true ? " ______ Only Online" : string.Empty;
+            Items[i]._ShowName = Items[i].Type + " - " + Items[i].Category + availbleString;
         }
     }
 
