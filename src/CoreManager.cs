@@ -197,12 +197,12 @@ public class CoreManager : MonoBehaviour
 
 	void AddPlayer(MatchPlayer player)
 	{
-		GameObject obj = Instantiate(CharacterDB.Instance.Characters[player.BackToryChracterId].GamePrefab);
-		obj.name = "Player " + (Players.Count + 1);
+		GameObject playerObject = Instantiate(CharacterDB.Instance.Characters[player.BackToryChracterId].GamePrefab);
+		playerObject.name = "Player " + (Players.Count + 1);
 		if (player.PlayerType == PlayerType.AI)
-			player.Controller = obj.AddComponent<AIPlayerController>();
+			player.Controller = playerObject.AddComponent<AIPlayerController>();
 		else
-			player.Controller = obj.AddComponent<LocalPlayerController>();
+			player.Controller = playerObject.AddComponent<LocalPlayerController>();
 		Players.Add(player);
 	}
 

@@ -34,11 +34,11 @@ public class SelectAttackTargetPalyerWindow : WindowBase
         base.Activate();
     }
 
-    private void SelectAttackTargetPalyerWindow_OnClickEvent(CoreManager.MatchPlayer obj)
+    private void SelectAttackTargetPalyerWindow_OnClickEvent(CoreManager.MatchPlayer player)
     {
         // The callback runs before Deactive destroys the buttons.
         if (_selectedPlayer != null)
-            _selectedPlayer(obj);
+            _selectedPlayer(player);
 
         Deactive();
     }
