@@ -14,7 +14,7 @@ public class UI_DiceShopWindow : WindowBase
     private long activatedTime;
     private long expireTime;
     private OnlineGamePlayUIManager Parent;
-    private Boolean asd;
+    private Boolean isGameShop;
     public GameObject NotEnoughCoin;
     public UI_DiceShop_DiceButton[] MyButtons;
     private Action<DiceDB.DiceInfo> _dice;
@@ -22,33 +22,33 @@ public class UI_DiceShopWindow : WindowBase
 
     public void Activate(int _expireTime, OnlineGamePlayUIManager _parent)
     {
-        this.asd = false;
+        this.isGameShop = false;
         this.WaitingGameObject.SetActive(false);
         this.ShopGameObject.SetActive(true);
         this.Parent = _parent;
         this.MaxTime = _expireTime;
         this.activatedTime = DateTime.Now.Ticks;
-        this.expireTime = this.activatedTime + _expireTime * 10000000;
+        this.expireTime = this.activatedTime + _expireTime * (int)TimeSpan.TicksPerSecond;
         for (int i = 0; i < this.MyButtons.Length; i++)
         {
             this.MyButtons[i].Active(i + 1, DiceDB.Instance.Dices[i + 1]);
-            this.MyButtons[i].OnClickDice += new Action<int>(this.UI_DiceShopWindow_OnClickDice);
+            this.MyButtons[i].OnClickDice += this.UI_DiceShopWindow_OnClickDice;
         }
         base.Activate();
     }
 
     public void ActiveGameShop(int _expireTime, Action<DiceDB.DiceInfo> dice)
     {
-        this.asd = true;
+        this.isGameShop = true;
         this._dice = dice;
         this.MaxTime = _expireTime;
         this.activatedTime = DateTime.Now.Ticks;
-        this.expireTime = this.activatedTime + _expireTime * 10000000;
+        this.expireTime = this.activatedTime + _expireTime * (int)TimeSpan.TicksPerSecond;
         this.ShopGameObject.SetActive(true);
         for (int i = 0; i < this.MyButtons.Length; i++)
         {
             this.MyButtons[i].Active(i + 1, DiceDB.Instance.Dices[i + 1]);
-            this.MyButtons[i].OnClickDice += new Action<int>(this.UI_DiceShopWindow_OnClickDice2);
+            this.MyButtons[i].OnClickDice += this.UI_DiceShopWindow_OnClickDice2;
         }
         base.Activate();
     }
@@ -145,8 +145,8 @@ public class UI_DiceShopWindow : WindowBase
         }
         else
         {
-            int num = (int)(this.expireTime / 10000000L - DateTime.Now.Ticks / 10000000L);
-            this.TimeText.text = "ﻪﯿﻧﺎﺛ " + num;
+            int secondsLeft = (int)(this.expireTime / TimeSpan.TicksPerSecond - DateTime.Now.Ticks / TimeSpan.TicksPerSecond);
+            this.TimeText.text = "ﻪﯿﻧﺎﺛ " + secondsLeft;
         }
     }
 
@@ -154,8 +154,8 @@ public class UI_DiceShopWindow : WindowBase
     {
         for (int i = 0; i < this.MyButtons.Length; i++)
         {
-            this.MyButtons[i].OnClickDice -= new Action<int>(this.UI_DiceShopWindow_OnClickDice);
-            this.MyButtons[i].OnClickDice -= new Action<int>(this.UI_DiceShopWindow_OnClickDice2);
+            this.MyButtons[i].OnClickDice -= this.UI_DiceShopWindow_OnClickDice;
+            this.MyButtons[i].OnClickDice -= this.UI_DiceShopWindow_OnClickDice2;
         }
         base.Deactive();
     }
