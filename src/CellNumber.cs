@@ -15,7 +15,7 @@ public class CellNumber : MonoBehaviour {
 
         myNumbers = new GameObject[count];
         for (int i = 0; i < myNumbers.Length; i++) {
-            myNumbers[i] = (GameObject)Instantiate(prefab);
+            myNumbers[i] = Instantiate(prefab);
             myNumbers[i].transform.parent = this.transform;
             myNumbers[i].transform.localPosition = Vector3.zero;
             Debug.Log(ns);
@@ -28,7 +28,7 @@ public class CellNumber : MonoBehaviour {
 	}
 
     private float getX(string ns, int index, float distane) {
-        return (float)index * distane;
+        return index * distane;
     }
 
 }
