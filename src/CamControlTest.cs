@@ -76,9 +76,9 @@ public class CamControlTest : MonoBehaviour {
                 cm.SetTouchState(true);
                 // The delta is divided by ratio and negated so the camera moves against the
                 // finger. A 10 pixel drag right with ratio 2 moves the camera by -5 in x.
-                Vector3 newPos = (pos - _lastPos);
+                Vector3 delta = (pos - _lastPos);
 
-                cm.Move(new Vector2(-newPos.x / ratio, -newPos.y / ratio));
+                cm.Move(new Vector2(-delta.x / ratio, -delta.y / ratio));
                 _lastPos = pos;
             break;
             case TouchPhase.Stationary:
