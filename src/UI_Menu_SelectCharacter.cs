@@ -103,14 +103,14 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
         this.MyScroll.StopMovement();
         this.isDirty = false;
         UI_Menu_SelectCharacter_IconesPrefab charactureIconesPrefab = this.SmallAvatars[0];
-        float num1 = Mathf.Abs(charactureIconesPrefab.GetX() - this.getCenterX);
+        float nearestDistance = Mathf.Abs(charactureIconesPrefab.GetX() - this.getCenterX);
         foreach (UI_Menu_SelectCharacter_IconesPrefab smallAvatar in this.SmallAvatars)
         {
-            float num2 = Mathf.Abs(smallAvatar.GetX() - this.getCenterX);
-            if (num2 < num1)
+            float distance = Mathf.Abs(smallAvatar.GetX() - this.getCenterX);
+            if (distance < nearestDistance)
             {
                 charactureIconesPrefab = smallAvatar;
-                num1 = num2;
+                nearestDistance = distance;
             }
         }
         this.GotoAvatar(charactureIconesPrefab.id, true);
