@@ -193,8 +193,8 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
             Vector3 position = new Vector3(this.firstPos + index * this.avatarsDistance, 0.0f, 0.0f);
             this.SmallAvatars[index].Init(this, index, this.ContentRect, false, position, this.myChars[index].HeadSprite, this.BigRangeMin, this.BigRangeMax, this.BoxRect, this.MyCam);
             this.SmallAvatars[index].Activate();
-            this.SmallAvatars[index].OnEnter += new System.Action<int>(this.UI_Menu_SelectCharacter_OnEnter);
-            this.SmallAvatars[index].OnExit += new System.Action<int>(this.UI_Menu_SelectCharacter_OnExit);
+            this.SmallAvatars[index].OnEnter += this.UI_Menu_SelectCharacter_OnEnter;
+            this.SmallAvatars[index].OnExit += this.UI_Menu_SelectCharacter_OnExit;
         }
         for (int index = 0; index < this.myChars.Count; ++index)
         {
