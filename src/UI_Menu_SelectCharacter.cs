@@ -53,7 +53,7 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
     private float endLerpPos;
     private float t;
     private List<CharacterDB.CharacterClass> myChars;
-    private bool _ISbACK;
+    private bool _isBack;
     private int _selectedChracterNumber;
 
     public event OnSelectCharacterDelegate OnSelectCharacterEnd;
@@ -227,22 +227,22 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
         return null;
     }
 
-    private void UI_Menu_SelectCharacter_OnEnter(int obj)
+    private void UI_Menu_SelectCharacter_OnEnter(int index)
     {
         Debug.Log("AWD");
         UI_Menu_SelectCharacter_BigAvatar bigAvatar = this.GetBigAvatar();
         if (bigAvatar == null)
             return;
-        bigAvatar.Active(this.SmallAvatars[obj]);
-        this.SmallAvatars[obj].BigAvatar = bigAvatar;
+        bigAvatar.Active(this.SmallAvatars[index]);
+        this.SmallAvatars[index].BigAvatar = bigAvatar;
     }
 
-    private void UI_Menu_SelectCharacter_OnExit(int obj)
+    private void UI_Menu_SelectCharacter_OnExit(int index)
     {
-        if (this.SmallAvatars[obj].BigAvatar == null)
+        if (this.SmallAvatars[index].BigAvatar == null)
             return;
-        this.SmallAvatars[obj].BigAvatar.Deactive();
-        this.SmallAvatars[obj].BigAvatar = null;
+        this.SmallAvatars[index].BigAvatar.Deactive();
+        this.SmallAvatars[index].BigAvatar = null;
     }
 
     public void OnClickPurchase()
@@ -250,7 +250,7 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
         if (this.myChars[this.currentTarget].IsPurchased)
         {
             this._selectedChracterNumber = this.myChars[this.currentTarget].Id;
-            this._ISbACK = false;
+            this._isBack = false;
             this.IsReady = false;
             this.MyAnimator.SetTrigger("Hide");
         }
@@ -278,7 +278,7 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
 
     public void OnBackClick()
     {
-        this._ISbACK = true;
+        this._isBack = true;
         this.IsReady = false;
         this.MyAnimator.SetTrigger("Hide");
     }
@@ -297,7 +297,7 @@ public class UI_Menu_SelectCharacter : MonoBehaviour
 
     public void OnEndHideAnimation()
     {
-        if (!this._ISbACK)
+        if (!this._isBack)
             MainManager.Instance.SelectCharacterResult(this._selectedChracterNumber);
         else
             MainManager.Instance.SelectCharacterResult(-1);
