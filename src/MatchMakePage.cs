@@ -86,7 +86,7 @@ public class MatchMakePage : MonoBehaviour
 		return true;
 	}
 
-    void OnResultMatchMake(IList<BacktoryObject> obj)
+    void OnResultMatchMake(IList<BacktoryObject> users)
     {
 		// usedIndex starts at -1 so no real index matches it before a pick is made.
 		int[] usedIndex= new int[3];
@@ -98,14 +98,14 @@ public class MatchMakePage : MonoBehaviour
 
 
 		for (int i = 0; i < players.Length; i++) {
-			int index = UnityEngine.Random.Range(0, obj.Count);
+			int index = UnityEngine.Random.Range(0, users.Count);
 
 			// Draws indices until one is neither a previous opponent nor already picked in this
 			// call.
 			while(true){
-				index = UnityEngine.Random.Range(0, obj.Count);
+				index = UnityEngine.Random.Range(0, users.Count);
 				bool use=true;
-				if(!canUseThisUser(obj[index].ObjectId)){
+				if(!canUseThisUser(users[index].ObjectId)){
 					use=false;
 				}
 				for (int j = 0; j < usedIndex.Length; j++)
@@ -118,11 +118,11 @@ public class MatchMakePage : MonoBehaviour
 					break;
 				}
 			}
-			players[i].Name=obj[index].Get<string>("name");
-			players[i].BacktoryId=obj[index].ObjectId;
+			players[i].Name=users[index].Get<string>("name");
+			players[i].BacktoryId=users[index].ObjectId;
 			players[i].PlayerType=PlayerType.AI;
-			players[i].Level=obj[index].Get<int>("level");
-			int chat=obj[index].Get<int>("lastCharacterUsed");
+			players[i].Level=users[index].Get<int>("level");
+			int chat=users[index].Get<int>("lastCharacterUsed");
 			// A character id past the end of CharacterDB is replaced by a random valid one; with 5
 			// characters, 7 becomes 0 to 4.
 			if(chat>CharacterDB.Instance.Characters.Length-1){
@@ -219,11 +219,11 @@ public class MatchMakePage : MonoBehaviour
 		}
 	}
 
-    void OnErrorMatchMake(string obj)
+    void OnErrorMatchMake(string message)
     {
 		// Case-insensitive substring match on the error text; any other error counts as no
 		// response.
-		if (obj.ToLower ().IndexOf ("not find enough user") != -1)
+		if (message.ToLower ().IndexOf ("not find enough user") != -1)
 			ErrorInMatchMaking (matchMakingError.NoUser);
 		else
 			ErrorInMatchMaking (matchMakingError.NotRespnse);
