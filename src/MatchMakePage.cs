@@ -122,14 +122,14 @@ public class MatchMakePage : MonoBehaviour
 			players[i].BacktoryId=users[index].ObjectId;
 			players[i].PlayerType=PlayerType.AI;
 			players[i].Level=users[index].Get<int>("level");
-			int chat=users[index].Get<int>("lastCharacterUsed");
+			int characterId=users[index].Get<int>("lastCharacterUsed");
 			// A character id past the end of CharacterDB is replaced by a random valid one; with 5
 			// characters, 7 becomes 0 to 4.
-			if(chat>CharacterDB.Instance.Characters.Length-1){
-				chat=UnityEngine.Random.Range(0,CharacterDB.Instance.Characters.Length);
+			if(characterId>CharacterDB.Instance.Characters.Length-1){
+				characterId=UnityEngine.Random.Range(0,CharacterDB.Instance.Characters.Length);
 			}
-			players[i].BackToryChracterId=chat;
-			players[i].Type=CharacterDB.Instance.Characters[chat].Type;
+			players[i].BackToryChracterId=characterId;
+			players[i].Type=CharacterDB.Instance.Characters[characterId].Type;
 		}
 
 		ArrangePlayers (players);
