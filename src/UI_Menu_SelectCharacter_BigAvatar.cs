@@ -25,8 +25,7 @@ public class UI_Menu_SelectCharacter_BigAvatar : MonoBehaviour
     {
         this.target = _target;
         this.MyImage.sprite = _target.MyImage.sprite;
-        Vector3 position = _target.MyRect.position;
-        this.MyRect.position = position;
+        this.MyRect.position = _target.MyRect.position;
         this.MyGameObject.SetActive(true);
     }
 
